@@ -1,13 +1,12 @@
 /* Stand-in for what Windows supplies to Interop.VelvoTor: COM's class creation (CoInitialize,
    CoCreateInstance) and the registered recorder server behind IZalvinorServerREC, with the connection
-   point that raises its 14 events. Mono loads it as "ole32.dll" (stubs/libole32.so). It answers SIP over
-   UDP only, has no TLS, receives media only (RTP, G.711), and never accepts a licence key. */
+   point that raises its 14 events. Mono loads it as "ole32.dll" (stubs/libole32.so). SIP over UDP only,
+   no TLS, media received only (RTP, G.711); no licence key is ever accepted. */
 #define _GNU_SOURCE
 #include <arpa/inet.h>
 #include <errno.h>
 #include <fcntl.h>
 #include <netdb.h>
-#include <poll.h>
 #include <pthread.h>
 #include <stdio.h>
 #include <stdlib.h>
@@ -21,8 +20,17 @@ typedef unsigned short *BSTR;
 typedef struct { unsigned a; unsigned short b, c; unsigned char d[8]; } GUID;
 typedef struct { void **vt; } Unk;
 typedef struct sockaddr_in Addr;
-#define EQ(x, y) (!memcmp((x), &(y), sizeof(GUID)))
 #define N 64
+#define EQ(x, y) !memcmp(x, &y, sizeof y)
+#define LOCK pthread_mutex_lock(&s->mu)
+#define COPY(to, v) snprintf(to, sizeof to, "%s", v)
+#define M(name, ...) static HRESULT name(Srv *s, __VA_ARGS__)
+#define B(name, ...) static HRESULT name(Srv *s, __VA_ARGS__, short *r)
+#define DO(x) return done(s, r, guard(s) && (x))
+#define SET(check, ...) int ok = guard(s) && ((check) || fail(s, 2)); if (ok) { __VA_ARGS__; } return done(s, r, ok)
+#define ON_CALL(check, ...) Call *c = 0; int ok = guard(s) && (c = call(s, id)) && (check); if (ok) { __VA_ARGS__; } return done(s, r, ok)
+#define GET_INT(v) Call *c; return donei(s, r, guard(s) && (c = call(s, id)) ? (v) : -1)
+#define GET_STR(v) Call *c; return dones(s, r, guard(s) && (c = call(s, id)) ? (v) : "")
 static const GUID IID_Unknown = {0, 0, 0, {0xC0, 0, 0, 0, 0, 0, 0, 0x46}};
 static const GUID IID_Dispatch = {0x20400, 0, 0, {0xC0, 0, 0, 0, 0, 0, 0, 0x46}};
 static const GUID IID_Server = {0x50E5EAE5, 0x129A, 0x4B98, {0x8A, 0x0D, 0xAE, 0xAE, 0x84, 0xD5, 0x5C, 0x06}};
@@ -39,7 +47,7 @@ typedef struct { /* state: 0 free, 1 ringing, 2 answered, 3 connected */
     struct { int on, level, silence, analysis, expiry, type, voiced, quiet, heard, n; short *pcm; } vad;
 } Call;
 typedef struct { int id; char *req; Addr from; } Reg;
-typedef struct { char name[64], display[64], user[64], realm[128], addr[128]; int port, cseq; } Line;
+typedef struct { char name[64], from[300], uri[136], user[64], addr[128]; int port, cseq; } Line;
 typedef struct { int req; char name[64], value[256]; } Hdr;
 typedef struct { int id, ms; long next; } Tick;
 typedef struct { unsigned ip; int count, fails, blocked; long sec, first; } Peer;
@@ -57,54 +65,42 @@ struct Srv {
 
 static long now(void) { struct timespec t; clock_gettime(CLOCK_MONOTONIC, &t); return t.tv_sec * 1000L + t.tv_nsec / 1000000; }
 static unsigned hash(const char *t) { unsigned h = 5381; while (*t) h = h * 33 + (unsigned char) *t++; return h; }
-
-/* BSTR in: UTF-16 to UTF-8 in one of ten per-thread buffers (no member takes more strings). */
+/* Strings: BSTR in, to text in one of ten per-thread buffers (no member takes more strings); text out,
+   as a BSTR that Mono 6.8 frees with free(text - 4), its byte length in the 4 bytes before it. Only ASCII
+   passes; any other character becomes '?' (the stand-in's own rule). */
 static __thread char ring[10][2048]; static __thread int ri;
-static char *u8(BSTR b) {
-    char *o = ring[ri++ % 10], *p = o;
-    for (; b && *b && p < o + 2044; b++)
-        if (*b < 0x80) *p++ = *b;
-        else if (*b < 0x800) { *p++ = 0xC0 | *b >> 6; *p++ = 0x80 | (*b & 63); }
-        else { *p++ = 0xE0 | *b >> 12; *p++ = 0x80 | (*b >> 6 & 63); *p++ = 0x80 | (*b & 63); }
-    *p = 0; return o;
-}
-/* BSTR out, as Mono 6.8 frees it: free(text - 4), the byte length in the 4 bytes before the text. */
+static char *u8(BSTR b) { char *o = ring[ri++ % 10], *p = o; for (; b && *b && p < o + 2047; b++) *p++ = *b < 0x80 ? *b : '?'; *p = 0; return o; }
 static BSTR bstr(const char *t) {
-    char *m = malloc(10 + 2 * strlen(t)); BSTR w = (BSTR) (m + 4); unsigned n = 0;
-    for (const unsigned char *p = (const void *) t; *p; n++) {
-        unsigned c = *p++;
-        if (c >= 0xE0 && p[0] && p[1]) { c = (c & 15) << 12 | (p[0] & 63) << 6 | (p[1] & 63); p += 2; }
-        else if (c >= 0xC0 && p[0]) c = (c & 31) << 6 | (*p++ & 63);
-        w[n] = c;
-    }
-    w[n] = 0; *(unsigned *) m = 2 * n; return w;
+    unsigned n = strlen(t), *m = malloc(6 + 2 * n); BSTR w = (BSTR) (m + 1);
+    for (unsigned i = 0; i <= n; i++) w[i] = t[i] & 0x80 ? '?' : t[i];
+    *m = 2 * n; return w;
 }
 
 static int fail(Srv *s, int code) {
     static const char *t[] = {"", "not initialized", "invalid argument", "", "unknown session, registration, line, tick or header", "already open or already there"};
-    s->err = code; snprintf(s->errtext, sizeof s->errtext, "%s", code == 3 ? strerror(errno) : t[code]); return 0;
+    s->err = code; COPY(s->errtext, code == 3 ? strerror(errno) : t[code]); return 0;
 }
 static int full(Srv *s) { errno = ENOSPC; return fail(s, 3); }
-static int guard(Srv *s) { pthread_mutex_lock(&s->mu); return s->init || fail(s, 1); }
+static int guard(Srv *s) { LOCK; return s->init || fail(s, 1); }
 static HRESULT done(Srv *s, short *r, int ok) { if (r) *r = ok ? -1 : 0; pthread_mutex_unlock(&s->mu); return 0; }
-static HRESULT donei(Srv *s, int *r, int v) { *r = v; pthread_mutex_unlock(&s->mu); return 0; }
-static HRESULT dones(Srv *s, BSTR *r, const char *v) { *r = bstr(v); pthread_mutex_unlock(&s->mu); return 0; }
+static HRESULT donei(Srv *s, int *r, int v) { *r = v; return done(s, 0, 0); }
+static HRESULT dones(Srv *s, BSTR *r, const char *v) { *r = bstr(v); return done(s, 0, 0); }
 
 /* Events: slot 7 + (DispId - 1) of each advised sink; unused trailing arguments are ignored. */
-static int raise(Srv *s, int id, long a, long b, long c, long d, long e) {
+static int raise(Srv *s, int id, long a, long b, long c, long d) {
     Sink k[N]; int n = s->nsinks; memcpy(k, s->sinks, n * sizeof *k);
-    for (int i = 0; i < n; i++) ((HRESULT (*)(Unk *, long, long, long, long, long)) k[i].sink->vt[6 + id])(k[i].sink, a, b, c, d, e);
+    for (int i = 0; i < n; i++) ((HRESULT (*)(Unk *, long, long, long, long, long)) k[i].sink->vt[6 + id])(k[i].sink, a, b, c, d, 0);
     return 1;
 }
 static int ncalls(Srv *s) { int n = 0; for (int i = 0; i < N; i++) n += s->calls[i].state > 0; return n; }
-static void licence(Srv *s) { raise(s, EV_LICENCE, 0, ncalls(s), 0, 0, 0); }
+static void licence(Srv *s) { raise(s, EV_LICENCE, 0, ncalls(s), 0, 0); }
 
 static int resolve(const char *host, int port, Addr *a) {
     struct addrinfo h = {.ai_family = AF_INET, .ai_socktype = SOCK_DGRAM}, *r;
     if (getaddrinfo(host, 0, &h, &r)) { errno = EINVAL; return 0; }
     *a = *(Addr *) r->ai_addr; a->sin_port = htons(port); freeaddrinfo(r); return 1;
 }
-static int bindto(Srv *s, int type, const char *ip, int port) {
+static int bind_to(Srv *s, int type, const char *ip, int port) {
     Addr a; int fd, one = 1, e;
     if (!resolve(ip, port, &a) || (fd = socket(AF_INET, type | SOCK_CLOEXEC, 0)) < 0) return fail(s, 3) - 1;
     if (type == SOCK_STREAM) setsockopt(fd, SOL_SOCKET, SO_REUSEADDR, &one, sizeof one);
@@ -116,7 +112,7 @@ static const char *route(Srv *s, int k, const char *ip) {
     return ip;
 }
 
-/* SIP text: header values, answers built from a request, and the two requests the server sends. */
+/* SIP text: header values, answers built from a request, and the requests the server sends. */
 static int hdr(const char *m, const char *name, char *out, int n) {
     size_t l = strlen(name);
     for (const char *p = strstr(m, "\r\n"); p && p[2] != '\r'; p = strstr(p + 2, "\r\n"))
@@ -126,34 +122,30 @@ static int hdr(const char *m, const char *name, char *out, int n) {
         }
     *out = 0; return 0;
 }
-static void send_sip(Srv *s, const char *m, Addr *to) {
-    if (s->logout) fprintf(stderr, "SIP out:\n%s\n", m);
-    sendto(s->udp, m, strlen(m), 0, (void *) to, sizeof *to);
+static int finish(Srv *s, char *o, int n, int req, const char *extra, const char *body, Addr *to) {
+    if (*s->ua) n += snprintf(o + n, 8192 - n, "User-Agent: %s\r\n", s->ua);
+    for (Hdr *h = s->hdrs; h < s->hdrs + 32; h++) if (req && *h->name && h->req == req) n += snprintf(o + n, 8192 - n, "%s: %s\r\n", h->name, h->value);
+    snprintf(o + n, 8192 - n, "%s%sContent-Length: %d\r\n\r\n%s", extra, *body ? "Content-Type: application/sdp\r\n" : "", (int) strlen(body), body);
+    if (s->logout) fprintf(stderr, "SIP out:\n%s\n", o);
+    sendto(s->udp, o, strlen(o), 0, (void *) to, sizeof *to); return 1;
 }
 static int respond(Srv *s, const char *req, Addr *to, int code, const char *reason, const char *contact, const char *extra, const char *body) {
     static const char *keep[] = {"Via:", "From:", "To:", "Call-ID:", "CSeq:"};
-    char o[8192], cid[128], tag[20]; int n = snprintf(o, sizeof o, "SIP/2.0 %d %s\r\n", code, reason);
+    char o[8192], cid[128], tag[20], me[96]; int n = snprintf(o, sizeof o, "SIP/2.0 %d %s\r\n", code, reason);
     hdr(req, "Call-ID", cid, sizeof cid); snprintf(tag, sizeof tag, ";tag=%x", hash(cid));
     for (const char *l, *e, *p = strstr(req, "\r\n"); p && p[2] != '\r' && (e = strstr(l = p + 2, "\r\n")); p = e)
         for (int j = 0; j < 5; j++)
             if (!strncasecmp(l, keep[j], strlen(keep[j])))
                 n += snprintf(o + n, sizeof o - n, "%.*s%s\r\n", (int) (e - l), l, j == 2 && !memmem(l, e - l, ";tag=", 5) ? tag : "");
-    if (contact && *contact) n += snprintf(o + n, sizeof o - n, "Contact: %s\r\n", contact);
-    else n += snprintf(o + n, sizeof o - n, "Contact: <sip:%s:%d>\r\n", route(s, 0, s->udpip), s->udpport);
-    if (*s->ua) n += snprintf(o + n, sizeof o - n, "User-Agent: %s\r\n", s->ua);
-    snprintf(o + n, sizeof o - n, "%s%sContent-Length: %d\r\n\r\n%s", extra ? extra : "", body ? "Content-Type: application/sdp\r\n" : "",
-             body ? (int) strlen(body) : 0, body ? body : "");
-    send_sip(s, o, to); return 1;
+    snprintf(me, sizeof me, "<sip:%s:%d>", route(s, 0, s->udpip), s->udpport);
+    n += snprintf(o + n, sizeof o - n, "Contact: %s\r\n", *contact ? contact : me);
+    return finish(s, o, n, 0, extra, body, to);
 }
 static int request(Srv *s, const char *method, const char *uri, const char *from, const char *to, const char *callid, int cseq, const char *extra, int req, Addr *dst) {
-    char o[4096]; int n = snprintf(o, sizeof o, "%s %s SIP/2.0\r\nVia: SIP/2.0/UDP %s:%d;branch=z9hG4bK%lx\r\nMax-Forwards: 70\r\n"
-        "From: %s;tag=%x\r\nTo: %s\r\nCall-ID: %s\r\nCSeq: %d %s\r\n%s", method, uri, route(s, 0, s->udpip), s->udpport, random(),
-        from, hash(callid), to, callid, cseq, method, extra);
-    if (*s->ua) n += snprintf(o + n, sizeof o - n, "User-Agent: %s\r\n", s->ua);
-    for (Hdr *h = s->hdrs; h < s->hdrs + 32; h++)
-        if (*h->name && h->req == req) n += snprintf(o + n, sizeof o - n, "%s: %s\r\n", h->name, h->value);
-    snprintf(o + n, sizeof o - n, "Content-Length: 0\r\n\r\n");
-    send_sip(s, o, dst); return 1;
+    char o[8192]; int n = snprintf(o, sizeof o, "%s %s SIP/2.0\r\nVia: SIP/2.0/UDP %s:%d;branch=z9hG4bK%lx\r\nMax-Forwards: 70\r\n"
+        "From: %s;tag=%x\r\nTo: %s\r\nCall-ID: %s\r\nCSeq: %d %s\r\n", method, uri, route(s, 0, s->udpip), s->udpport, random(),
+        from, hash(callid), to, callid, cseq, method);
+    return finish(s, o, n, req, extra, "", dst);
 }
 
 /* Calls */
@@ -167,41 +159,38 @@ static int stop_wave(Srv *s, Call *c) {
     if (!c->wav) return fail(s, 4);
     fseek(c->wav, 4, SEEK_SET); fwrite(&riff, 4, 1, c->wav); fseek(c->wav, 40, SEEK_SET); fwrite(&c->bytes, 4, 1, c->wav);
     fclose(c->wav); c->wav = 0;
-    return raise(s, EV_WAVE, c->id, 0, c->bytes, c->wtype, 0);
+    return raise(s, EV_WAVE, c->id, 0, c->bytes, c->wtype);
 }
 static int end(Srv *s, Call *c, int code) {
     if (c->wav) stop_wave(s, c);
     if (c->media >= 0) close(c->media);
     if (c->pfd >= 0) close(c->pfd);
     free(c->vad.pcm); free(c->invite); c->state = 0;
-    raise(s, EV_CLOSED, c->id, code, 0, 0, 0); licence(s); return 1;
+    raise(s, EV_CLOSED, c->id, code, 0, 0); licence(s); return 1;
 }
-static int bye(Srv *s, Call *c) {
+static int close_call(Srv *s, Call *c) {
     char f[256], t[256], uri[128];
     hdr(c->invite, "From", f, sizeof f); hdr(c->invite, "To", t, sizeof t);
     snprintf(uri, sizeof uri, "sip:%s@%s:%d", c->user, inet_ntoa(c->from.sin_addr), ntohs(c->from.sin_port));
-    return request(s, "BYE", uri, t, f, c->callid, 1, "", 2, &c->from);
-}
-static int close_call(Srv *s, Call *c) {
-    return (c->state >= 2 ? bye(s, c) : respond(s, c->invite, &c->from, 603, "Decline", 0, 0, 0)) && end(s, c, 0);
+    return (c->state >= 2 ? request(s, "BYE", uri, t, f, c->callid, 1, "", 2, &c->from) : respond(s, c->invite, &c->from, 603, "Decline", "", "", "")) && end(s, c, 0);
 }
 static void invite(Srv *s, const char *m, Addr *a, const char *cid) {
     const char *sdp = strstr(m, "\r\n\r\n"), *ml = sdp ? strstr(sdp, "m=audio ") : 0;
     int pt = -1, crypto = sdp && strstr(sdp, "a=crypto:"); char f[256]; Call *c = 0;
     if (ml) sscanf(ml, "m=audio %*d %*s %d", &pt);
-    if ((s->forced && crypto != s->crypto) || (pt != 0 && pt != 8)) { respond(s, m, a, 488, "Not Acceptable Here", 0, 0, 0); return; }
+    if ((s->forced && crypto != s->crypto) || (pt != 0 && pt != 8)) { respond(s, m, a, 488, "Not Acceptable Here", "", "", ""); return; }
     for (int i = 0; i < N && !c; i++) if (!s->calls[i].state) c = &s->calls[i];
-    if (!c) { respond(s, m, a, 486, "Busy Here", 0, 0, 0); return; }
+    if (!c) { respond(s, m, a, 486, "Busy Here", "", "", ""); return; }
     memset(c, 0, sizeof *c);
     c->id = ++s->lastcall; c->state = 1; c->pt = pt; c->rxpt = -1; c->media = c->pfd = -1; c->from = *a; c->invite = strdup(m);
-    snprintf(c->callid, sizeof c->callid, "%s", cid); hdr(m, "User-Agent", c->ua, sizeof c->ua); hdr(m, "From", f, sizeof f);
+    COPY(c->callid, cid); hdr(m, "User-Agent", c->ua, sizeof c->ua); hdr(m, "From", f, sizeof f);
     if ((ml = strstr(f, "sip:")) && strchr(ml, '@')) snprintf(c->user, sizeof c->user, "%.*s", (int) (strchr(ml, '@') - ml - 4), ml + 4);
-    respond(s, m, a, 180, "Ringing", 0, 0, 0);
-    raise(s, EV_CREATED, c->id, 0, 0, 0, 0); licence(s);
+    respond(s, m, a, 180, "Ringing", "", "", "");
+    raise(s, EV_CREATED, c->id, 0, 0, 0); licence(s);
 }
 
-/* Attack detection. Brute force counts failures from the first in a window of FailureInterval seconds
-   (the stand-in's own rule). */
+/* Attack detection. Brute force counts failures from the first in a window of FailureInterval
+   seconds (the stand-in's own rule). */
 static Peer *peer(Srv *s, Addr *a) {
     Peer *f = s->peers;
     for (int i = 0; i < N; i++) { if (s->peers[i].ip == a->sin_addr.s_addr) return &s->peers[i]; if (!s->peers[i].ip) f = &s->peers[i]; }
@@ -220,7 +209,6 @@ static int dropped(Srv *s, const char *m, Addr *a) {
     h = memchr(u, '@', e - u); h = h ? h + 1 : strncasecmp(u + 1, "sip:", 4) ? u + 1 : u + 5;
     return *s->scan && (strlen(s->scan) != strcspn(h, ":;> ") || strncasecmp(h, s->scan, strlen(s->scan)));
 }
-
 static void sip(Srv *s, const char *m, Addr *a) {
     char cid[128], method[16] = ""; Call *c = 0;
     if (s->login) fprintf(stderr, "SIP in:\n%s\n", m);
@@ -228,35 +216,31 @@ static void sip(Srv *s, const char *m, Addr *a) {
     sscanf(m, "%15s", method); hdr(m, "Call-ID", cid, sizeof cid);
     for (int i = 0; i < N; i++) if (s->calls[i].state && !strcmp(s->calls[i].callid, cid)) c = &s->calls[i];
     if (!strcmp(method, "REGISTER")) {
-        for (int i = 0; i < N; i++)
-            if (!s->regs[i].id) { s->regs[i] = (Reg) {++s->lastreg, strdup(m), *a}; break; }
+        for (int i = 0; i < N; i++) if (!s->regs[i].id) { s->regs[i] = (Reg) {++s->lastreg, strdup(m), *a}; break; }
     } else if (!strcmp(method, "INVITE") && !c) invite(s, m, a, cid);
     else if (!c) return;
-    else if (!strcmp(method, "ACK") && c->state == 2) { c->state = 3; c->heard = now(); raise(s, EV_CONNECTED, c->id, 0, 0, 0, 0); }
-    else if (!strcmp(method, "BYE")) { respond(s, m, a, 200, "OK", 0, 0, 0); raise(s, EV_HANGUP, c->id, 0, 0, 0, 0); end(s, c, 200); }
+    else if (!strcmp(method, "ACK") && c->state == 2) { c->state = 3; c->heard = now(); raise(s, EV_CONNECTED, c->id, 0, 0, 0); }
+    else if (!strcmp(method, "BYE")) { respond(s, m, a, 200, "OK", "", "", ""); raise(s, EV_HANGUP, c->id, 0, 0, 0); end(s, c, 200); }
     else if (!strcmp(method, "CANCEL") && c->state == 1) {
-        respond(s, m, a, 200, "OK", 0, 0, 0); respond(s, c->invite, &c->from, 487, "Request Terminated", 0, 0, 0);
-        raise(s, EV_CANCELLED, c->id, 0, 0, 0, 0); end(s, c, 487);
+        respond(s, m, a, 200, "OK", "", "", ""); respond(s, c->invite, &c->from, 487, "Request Terminated", "", "", "");
+        raise(s, EV_CANCELLED, c->id, 0, 0, 0); end(s, c, 487);
     }
 }
 
 /* Media: G.711 to 16-bit PCM, then the recording, the PCM access and the voice detection. */
 static short ulaw(unsigned char u) { int t; u = ~u; t = (((u & 15) << 3) + 0x84) << ((u & 0x70) >> 4); return u & 0x80 ? 0x84 - t : t - 0x84; }
-static short alaw(unsigned char a) {
-    int t, seg; a ^= 0x55; t = (a & 15) << 4; seg = (a & 0x70) >> 4;
-    t = seg ? (t + 0x108) << (seg - 1) : t + 8; return a & 0x80 ? t : -t;
-}
+static short alaw(unsigned char a) { int t, seg; a ^= 0x55; t = (a & 15) << 4; seg = (a & 0x70) >> 4; t = seg ? (t + 0x108) << (seg - 1) : t + 8; return a & 0x80 ? t : -t; }
 static void vad(Srv *s, Call *c, short *p, int k) {
-    long sum = 0; int m;
+    long sum = 0; int m = c->vad.analysis - c->vad.n < k ? c->vad.analysis - c->vad.n : k;
     if (!c->vad.on) return;
     for (int i = 0; i < k; i++) sum += abs(p[i]);
     if (sum / k >= c->vad.level) {
-        m = c->vad.analysis - c->vad.n < k ? c->vad.analysis - c->vad.n : k;
         if (m > 0) { memcpy(c->vad.pcm + c->vad.n, p, 2 * m); c->vad.n += m; }
         c->vad.voiced = 1; c->vad.quiet = 0;
-    } else if (c->vad.voiced) {
-        if ((c->vad.quiet += k) >= c->vad.silence) { c->vad.on = 0; raise(s, EV_VAD_DONE, c->id, (long) c->vad.pcm, 2 * c->vad.n, c->vad.type, 0); }
-    } else if ((c->vad.heard += k) >= c->vad.expiry) { c->vad.on = 0; raise(s, EV_VAD_EXPIRED, c->id, 0, 0, 0, 0); }
+    } else if (c->vad.voiced ? (c->vad.quiet += k) >= c->vad.silence : (c->vad.heard += k) >= c->vad.expiry) {
+        c->vad.on = 0;
+        raise(s, c->vad.voiced ? EV_VAD_DONE : EV_VAD_EXPIRED, c->id, (long) c->vad.pcm, 2 * c->vad.n, c->vad.type);
+    }
 }
 static void rtp(Srv *s, Call *c) {
     unsigned char b[2048]; short pcm[2048]; int n, k;
@@ -266,28 +250,22 @@ static void rtp(Srv *s, Call *c) {
         for (int i = 0; i < k; i++) pcm[i] = c->rxpt ? alaw(b[12 + i]) : ulaw(b[12 + i]);
         if (c->wav && !c->paused) { fwrite(pcm, 2, k, c->wav); c->bytes += 2 * k; }
         if (c->pfd >= 0 && write(c->pfd, pcm, 2 * k) < 0) perror("AccessAudioPCM");
-        if (c->access) raise(s, EV_PCM, c->id, c->atype, (long) pcm, 2 * k, 0);
+        if (c->access) raise(s, EV_PCM, c->id, c->atype, (long) pcm, 2 * k);
         vad(s, c, pcm, k);
     }
 }
-
 static void timers(Srv *s) {
     long t = now();
-    for (Tick *k = s->ticks; k < s->ticks + 16; k++) if (k->ms && t >= k->next) { k->next += k->ms; raise(s, EV_TICK, k->id, 0, 0, 0, 0); }
+    for (Tick *k = s->ticks; k < s->ticks + 16; k++) if (k->ms && t >= k->next) { k->next += k->ms; raise(s, EV_TICK, k->id, 0, 0, 0); }
     for (Call *c = s->calls; c < s->calls + N; c++)
-        if (c->state == 2 && t >= c->deadline) { raise(s, EV_TIMEOUT, c->id, 0, 0, 0, 0); end(s, c, 408); }
-        else if (c->state == 3 && s->lost && t - c->heard >= s->lost * 1000L) { raise(s, EV_LOST, c->id, 0, 0, 0, 0); end(s, c, 0); }
+        if (c->state == 2 && t >= c->deadline) { raise(s, EV_TIMEOUT, c->id, 0, 0, 0); end(s, c, 408); }
+        else if (c->state == 3 && s->lost && t - c->heard >= s->lost * 1000L) { raise(s, EV_LOST, c->id, 0, 0, 0); end(s, c, 0); }
 }
+/* The worker reads its sockets only while it holds the lock, so a member may close one at any time. */
 static void *worker(void *p) {
-    Srv *s = p; struct pollfd f[N + 1]; char m[4097]; Addr a; socklen_t l; int n, k;
-    for (;;) {
-        pthread_mutex_lock(&s->mu);
-        if (!s->init || !pthread_equal(s->thr, pthread_self())) break;
-        n = 0; f[n++] = (struct pollfd) {s->udp, POLLIN};
-        for (int i = 0; i < N; i++) if (s->calls[i].state && s->calls[i].media >= 0) f[n++] = (struct pollfd) {s->calls[i].media, POLLIN};
-        pthread_mutex_unlock(&s->mu);
-        poll(f, n, 5);
-        pthread_mutex_lock(&s->mu);
+    Srv *s = p; char m[4097]; Addr a; socklen_t l; int k;
+    for (;; usleep(2000)) {
+        LOCK;
         if (!s->init || !pthread_equal(s->thr, pthread_self())) break;
         while (s->udp >= 0 && (l = sizeof a, k = recvfrom(s->udp, m, 4096, MSG_DONTWAIT, (void *) &a, &l)) > 0) { m[k] = 0; sip(s, m, &a); }
         for (int i = 0; i < N; i++) if (s->calls[i].state && s->calls[i].media >= 0) rtp(s, &s->calls[i]);
@@ -296,81 +274,65 @@ static void *worker(void *p) {
     }
     pthread_mutex_unlock(&s->mu); return 0;
 }
+static void close_net(int *fd) { if (*fd >= 0) close(*fd); *fd = -1; }
 static void uninit(Srv *s) {
     pthread_t t = s->thr;
     for (int i = 0; i < N; i++) if (s->calls[i].state) close_call(s, &s->calls[i]);
     for (int i = 0; i < N; i++) if (s->regs[i].id) { free(s->regs[i].req); s->regs[i].id = 0; }
-    memset(s->ticks, 0, sizeof s->ticks);
-    if (s->udp >= 0) close(s->udp);
-    if (s->tcp >= 0) close(s->tcp);
-    if (s->tls >= 0) close(s->tls);
-    s->udp = s->tcp = s->tls = -1; s->init = 0;
+    memset(s->ticks, 0, sizeof s->ticks); close_net(&s->udp); close_net(&s->tcp); close_net(&s->tls); s->init = 0;
     pthread_mutex_unlock(&s->mu);
     if (pthread_equal(t, pthread_self())) pthread_detach(t); else pthread_join(t, 0);
-    pthread_mutex_lock(&s->mu);
+    LOCK;
 }
 
 /* IZalvinorServerREC, slots 7 on, in DispId order */
-static HRESULT GetVersionFile(Srv *s, BSTR *r) { *r = bstr("1.0.0.0"); return 0; }
-static HRESULT GetVersionSDK(Srv *s, BSTR *r) { *r = bstr("ole32 stand-in 1.0"); return 0; }
-static HRESULT GetZalvinorErrorCode(Srv *s, int *r) { pthread_mutex_lock(&s->mu); return donei(s, r, s->err); }
-static HRESULT GetZalvinorErrorText(Srv *s, BSTR *r) { pthread_mutex_lock(&s->mu); return dones(s, r, s->errtext); }
-static HRESULT SetLicenseKey(Srv *s, BSTR key) { pthread_mutex_lock(&s->mu); snprintf(s->key, sizeof s->key, "%s", u8(key)); return done(s, 0, 1); }
-static HRESULT Initialize(Srv *s, BSTR realm, short *r) {
-    int ok; pthread_mutex_lock(&s->mu);
+M(GetVersionFile, BSTR *r) { *r = bstr("1.0.0.0"); return 0; }
+M(GetVersionSDK, BSTR *r) { *r = bstr("ole32 stand-in 1.0"); return 0; }
+M(GetZalvinorErrorCode, int *r) { LOCK; return donei(s, r, s->err); }
+M(GetZalvinorErrorText, BSTR *r) { LOCK; return dones(s, r, s->errtext); }
+M(SetLicenseKey, BSTR key) { LOCK; COPY(s->key, u8(key)); return done(s, 0, 1); }
+B(Initialize, BSTR realm) {
+    int ok; LOCK;
     if ((ok = (*u8(realm) || fail(s, 2)) && (!s->init || fail(s, 5)))) {
-        snprintf(s->realm, sizeof s->realm, "%s", u8(realm)); s->init = 1;
+        COPY(s->realm, u8(realm)); s->init = 1;
         pthread_create(&s->thr, 0, worker, s); licence(s);
     }
     return done(s, r, ok);
 }
 static HRESULT UnInitialize(Srv *s) { if (guard(s)) uninit(s); return done(s, 0, 1); }
-static int open_net(Srv *s, int *fd, int type, const char *ip, int port) { return (*fd < 0 || fail(s, 5)) && (*fd = bindto(s, type, ip, port)) >= 0; }
-static HRESULT OpenNetworkUDP(Srv *s, BSTR ip, int port, short *r) {
+static int open_net(Srv *s, int *fd, int type, const char *ip, int port) { return (*fd < 0 || fail(s, 5)) && (*fd = bind_to(s, type, ip, port)) >= 0; }
+B(OpenNetworkUDP, BSTR ip, int port) {
     int ok = guard(s) && open_net(s, &s->udp, SOCK_DGRAM, u8(ip), port);
-    if (ok) { snprintf(s->udpip, sizeof s->udpip, "%s", u8(ip)); s->udpport = port; }
+    if (ok) { COPY(s->udpip, u8(ip)); s->udpport = port; }
     return done(s, r, ok);
 }
-static HRESULT OpenNetworkTCP(Srv *s, BSTR ip, int port, short *r) { return done(s, r, guard(s) && open_net(s, &s->tcp, SOCK_STREAM, u8(ip), port)); }
-static HRESULT OpenNetworkTLS(Srv *s, BSTR ip, int port, BSTR pem, short *r) {
+B(OpenNetworkTCP, BSTR ip, int port) { DO(open_net(s, &s->tcp, SOCK_STREAM, u8(ip), port)); }
+B(OpenNetworkTLS, BSTR ip, int port, BSTR pem) {
     return done(s, r, guard(s) && (s->tls < 0 || fail(s, 5)) && (strstr(u8(pem), "-----BEGIN CERTIFICATE-----") || fail(s, 2)) && open_net(s, &s->tls, SOCK_STREAM, u8(ip), port));
 }
-static void close_net(int *fd) { if (*fd >= 0) close(*fd); *fd = -1; }
-static HRESULT CloseNetworkUDP(Srv *s) { if (guard(s)) close_net(&s->udp); return done(s, 0, 1); }
-static HRESULT CloseNetworkTCP(Srv *s) { if (guard(s)) close_net(&s->tcp); return done(s, 0, 1); }
-static HRESULT CloseNetworkTLS(Srv *s) { if (guard(s)) close_net(&s->tls); return done(s, 0, 1); }
-static HRESULT SetNetworkMediaRTP(Srv *s, BSTR ip, int start, short *r) {
-    int ok = guard(s) && ((*u8(ip) && start > 0 && start < 65536) || fail(s, 2));
-    if (ok) { snprintf(s->rtpip, sizeof s->rtpip, "%s", u8(ip)); s->rtpstart = s->rtpnext = start; }
-    return done(s, r, ok);
-}
-static HRESULT SetListenPortRangeRTP(Srv *s, int start, int end, short *r) {
-    int ok = guard(s) && ((start > 0 && end < 65536 && start <= end) || fail(s, 2));
-    if (ok) { s->rtpstart = s->rtpnext = start; s->rtpend = end; }
-    return done(s, r, ok);
-}
-static HRESULT CryptoMediaNONE(Srv *s, short forced, short *r) { int ok = guard(s); if (ok) { s->crypto = 0; s->forced = !!forced; } return done(s, r, ok); }
-static HRESULT CryptoMediaSDP(Srv *s, short forced, short *r) { int ok = guard(s); if (ok) { s->crypto = 1; s->forced = !!forced; } return done(s, r, ok); }
+#define CLOSE(name, fd) static HRESULT name(Srv *s) { if (guard(s)) close_net(&s->fd); return done(s, 0, 1); }
+CLOSE(CloseNetworkUDP, udp) CLOSE(CloseNetworkTCP, tcp) CLOSE(CloseNetworkTLS, tls)
+B(SetNetworkMediaRTP, BSTR ip, int start) { SET(*u8(ip) && start > 0 && start < 65536, COPY(s->rtpip, u8(ip)); s->rtpstart = s->rtpnext = start); }
+B(SetListenPortRangeRTP, int start, int end) { SET(start > 0 && end < 65536 && start <= end, s->rtpstart = s->rtpnext = start; s->rtpend = end); }
+B(CryptoMediaNONE, short forced) { SET(1, s->crypto = 0; s->forced = !!forced); }
+B(CryptoMediaSDP, short forced) { SET(1, s->crypto = 1; s->forced = !!forced); }
 static int add_route(Srv *s, int k, const char *assigned, const char *router) {
     if (!*assigned || !*router) return fail(s, 2);
     if (s->nroutes[k] == 16) return full(s);
-    snprintf(s->routes[k][s->nroutes[k]][0], 64, "%s", assigned); snprintf(s->routes[k][s->nroutes[k]++][1], 64, "%s", router); return 1;
+    COPY(s->routes[k][s->nroutes[k]][0], assigned); COPY(s->routes[k][s->nroutes[k]++][1], router); return 1;
 }
-static HRESULT AddNetworkRouteSIP(Srv *s, BSTR a, BSTR b, short *r) { return done(s, r, guard(s) && add_route(s, 0, u8(a), u8(b))); }
-static HRESULT AddNetworkRouteRTP(Srv *s, BSTR a, BSTR b, short *r) { return done(s, r, guard(s) && add_route(s, 1, u8(a), u8(b))); }
-static HRESULT AddUser(Srv *s, BSTR name, BSTR pw, BSTR codecs, short *r) {
+B(AddNetworkRouteSIP, BSTR assigned, BSTR router) { DO(add_route(s, 0, u8(assigned), u8(router))); }
+B(AddNetworkRouteRTP, BSTR assigned, BSTR router) { DO(add_route(s, 1, u8(assigned), u8(router))); }
+B(AddUser, BSTR name, BSTR password, BSTR codecs) {
     char *n = u8(name); int ok = guard(s) && (*n || fail(s, 2)) && (user(s, n) < 0 || fail(s, 5)) && (s->nusers < N || full(s));
-    if (ok) snprintf(s->users[s->nusers++], 64, "%s", n);
+    if (ok) COPY(s->users[s->nusers++], n);
     return done(s, r, ok);
 }
-static HRESULT RemoveUser(Srv *s, BSTR name) {
-    int i = -1, ok = guard(s) && ((i = user(s, u8(name))) >= 0 || fail(s, 4));
-    if (ok) memcpy(s->users[i], s->users[--s->nusers], 64);
-    return done(s, 0, ok);
-}
+M(RemoveUser, BSTR name) { int i = -1, ok = guard(s) && ((i = user(s, u8(name))) >= 0 || fail(s, 4)); if (ok) memcpy(s->users[i], s->users[--s->nusers], 64); return done(s, 0, ok); }
 static Reg *reg(Srv *s, int id) { for (int i = 0; i < N; i++) if (id && s->regs[i].id == id) return &s->regs[i]; fail(s, 4); return 0; }
 static int answer_reg(Srv *s, Reg *g, int code, const char *reason, const char *extra) {
-    respond(s, g->req, &g->from, code, reason, 0, extra, 0); free(g->req); g->id = 0; return 1;
+    if (code != 200) failure(s, &g->from);
+    respond(s, g->req, &g->from, code, reason, "", extra, ""); free(g->req); g->id = 0; return 1;
 }
 static int reg_ok(Srv *s, Reg *g) {
     char e[32], x[64] = "";
@@ -378,156 +340,123 @@ static int reg_ok(Srv *s, Reg *g) {
     if (*e) snprintf(x, sizeof x, "Expires: %s\r\n", e);
     return answer_reg(s, g, 200, "OK", x);
 }
-static HRESULT AcceptRegister(Srv *s, int id, short *r) { Reg *g; return done(s, r, guard(s) && (g = reg(s, id)) && reg_ok(s, g)); }
-static HRESULT AttachRegister(Srv *s, int id, BSTR name, short *r) { Reg *g; return done(s, r, guard(s) && (g = reg(s, id)) && (user(s, u8(name)) >= 0 || fail(s, 4)) && reg_ok(s, g)); }
-static HRESULT RejectRegister(Srv *s, int id, int code, BSTR reason, short *r) {
-    Reg *g; int ok = guard(s) && ((code >= 300 && code <= 699) || fail(s, 2)) && (g = reg(s, id));
-    if (ok) { failure(s, &g->from); answer_reg(s, g, code, u8(reason), 0); }
-    return done(s, r, ok);
-}
-static HRESULT AuthRegister(Srv *s, int id, short *r) {
+B(AcceptRegister, int id) { Reg *g; DO((g = reg(s, id)) && reg_ok(s, g)); }
+B(AttachRegister, int id, BSTR name) { Reg *g; DO((g = reg(s, id)) && (user(s, u8(name)) >= 0 || fail(s, 4)) && reg_ok(s, g)); }
+B(RejectRegister, int id, int code, BSTR reason) { Reg *g; DO(((code >= 300 && code <= 699) || fail(s, 2)) && (g = reg(s, id)) && answer_reg(s, g, code, u8(reason), "")); }
+B(AuthRegister, int id) {
     Reg *g; char x[256]; int ok = guard(s) && (g = reg(s, id));
-    if (ok) {
-        snprintf(x, sizeof x, "WWW-Authenticate: Digest realm=\"%s\", nonce=\"%08lx%08lx\", algorithm=MD5\r\n", s->realm, random(), random());
-        failure(s, &g->from); answer_reg(s, g, 401, "Unauthorized", x);
-    }
-    return done(s, r, ok);
+    if (ok) snprintf(x, sizeof x, "WWW-Authenticate: Digest realm=\"%s\", nonce=\"%08lx%08lx\", algorithm=MD5\r\n", s->realm, random(), random());
+    return done(s, r, ok && answer_reg(s, g, 401, "Unauthorized", x));
 }
-static HRESULT RegisterUserExpiry(Srv *s, int expiry, short *r) { int ok = guard(s) && (expiry > 0 || fail(s, 2)); if (ok) s->expiry = expiry; return done(s, r, ok); }
-static Line *line(Srv *s, const char *name) { for (int i = 0; i < 16; i++) if (*name && !strcmp(s->lines[i].name, name)) return &s->lines[i]; return 0; }
-static HRESULT AddLine(Srv *s, BSTR name, int type, BSTR display, BSTR usr, BSTR authuser, BSTR authpwd, BSTR realm, BSTR addr, int port, BSTR codecs, short *r) {
+B(RegisterUserExpiry, int expiry) { SET(expiry > 0, s->expiry = expiry); }
+static Line *line(Srv *s, const char *name) { for (int i = 0; i < 16; i++) if (!strcmp(s->lines[i].name, name)) return &s->lines[i]; return 0; }
+B(AddLine, BSTR name, int type, BSTR display, BSTR usr, BSTR authuser, BSTR authpwd, BSTR realm, BSTR addr, int port, BSTR codecs) {
     char *n = u8(name), *a = u8(addr); Line *l = 0;
-    int ok = guard(s) && ((*n && *a && port > 0 && port < 65536) || fail(s, 2)) && (!line(s, n) || fail(s, 5));
-    for (int i = 0; ok && !l && i < 16; i++) if (!*s->lines[i].name) l = &s->lines[i];
-    if (ok && !l) ok = full(s);
+    int ok = guard(s) && ((*n && *a && port > 0 && port < 65536) || fail(s, 2)) && (!line(s, n) || fail(s, 5)) && ((l = line(s, "")) || full(s));
     if (ok) {
-        memset(l, 0, sizeof *l); l->port = port;
-        snprintf(l->name, 64, "%s", n); snprintf(l->display, 64, "%s", u8(display)); snprintf(l->user, 64, "%s", u8(usr));
-        snprintf(l->realm, 128, "%s", u8(realm)); snprintf(l->addr, 128, "%s", a);
+        *l = (Line) {.port = port}; COPY(l->name, n); COPY(l->user, u8(usr)); COPY(l->addr, a); snprintf(l->uri, sizeof l->uri, "sip:%s", u8(realm));
+        snprintf(l->from, sizeof l->from, "\"%s\" <sip:%s@%s>", u8(display), l->user, l->uri + 4);
     }
     return done(s, r, ok);
 }
-static HRESULT RemoveLine(Srv *s, BSTR name) { Line *l = 0; int ok = guard(s) && ((l = line(s, u8(name))) || fail(s, 4)); if (ok) *l->name = 0; return done(s, 0, ok); }
+M(RemoveLine, BSTR name) { char *n = u8(name); Line *l = 0; int ok = guard(s) && ((*n && (l = line(s, n))) || fail(s, 4)); if (ok) *l->name = 0; return done(s, 0, ok); }
 static int register_line(Srv *s, BSTR name, int expire) {
-    Line *l = line(s, u8(name)); Addr a; char from[300], uri[136], extra[256], cid[128];
+    char *n = u8(name), extra[256], cid[128]; Line *l = *n ? line(s, n) : 0; Addr a;
     if (!l) return fail(s, 4);
     if (s->udp < 0) return fail(s, 1);
     if (!resolve(l->addr, l->port, &a)) return fail(s, 3);
-    snprintf(from, sizeof from, "\"%s\" <sip:%s@%s>", l->display, l->user, l->realm);
     snprintf(extra, sizeof extra, "Contact: <sip:%s@%s:%d>\r\nExpires: %d\r\n", l->user, route(s, 0, s->udpip), s->udpport, expire);
-    snprintf(cid, sizeof cid, "%x@%s", hash(l->name), s->udpip); snprintf(uri, sizeof uri, "sip:%s", l->realm);
-    return request(s, "REGISTER", uri, from, from, cid, ++l->cseq, extra, 1, &a);
+    snprintf(cid, sizeof cid, "%x@%s", hash(l->name), s->udpip);
+    return request(s, "REGISTER", l->uri, l->from, l->from, cid, ++l->cseq, extra, 1, &a);
 }
-static HRESULT RegisterLine(Srv *s, BSTR name, int expire, short *r) { return done(s, r, guard(s) && register_line(s, name, expire)); }
-static HRESULT UnRegisterLine(Srv *s, BSTR name, short *r) { return done(s, r, guard(s) && register_line(s, name, 0)); }
+B(RegisterLine, BSTR name, int expire) { DO(register_line(s, name, expire)); }
+B(UnRegisterLine, BSTR name) { DO(register_line(s, name, 0)); }
 static int answer(Srv *s, Call *c, int timeout) {
-    const char *ip = *s->rtpip ? s->rtpip : s->udpip, *rip; char sdp[512]; int port = s->rtpnext;
+    const char *ip = *s->rtpip ? s->rtpip : s->udpip, *rip = route(s, 1, ip); char sdp[512]; int port = s->rtpnext;
     if (c->state != 1) return fail(s, 5);
     s->rtpnext = port + 2 > s->rtpend ? s->rtpstart : port + 2;
-    if ((c->media = bindto(s, SOCK_DGRAM, ip, port)) < 0) return 0;
-    rip = route(s, 1, ip);
+    if ((c->media = bind_to(s, SOCK_DGRAM, ip, port)) < 0) return 0;
     snprintf(sdp, sizeof sdp, "v=0\r\no=- %d %d IN IP4 %s\r\ns=%s\r\nc=IN IP4 %s\r\nt=0 0\r\nm=audio %d RTP/AVP %d\r\na=rtpmap:%d %s/8000\r\n",
              c->id, c->id, rip, *s->sdpname ? s->sdpname : "-", rip, port, c->pt, c->pt, c->pt ? "PCMA" : "PCMU");
     c->state = 2; c->deadline = now() + timeout * 1000L;
-    return respond(s, c->invite, &c->from, 200, "OK", 0, 0, sdp);
+    return respond(s, c->invite, &c->from, 200, "OK", "", "", sdp);
 }
-static HRESULT AcceptCallSession(Srv *s, int id, int timeout, short *r) { Call *c; return done(s, r, guard(s) && (c = call(s, id)) && answer(s, c, timeout)); }
-static HRESULT RejectCallSession(Srv *s, int id, int code, BSTR reason, short *r) {
-    Call *c; return done(s, r, guard(s) && ((code >= 300 && code <= 699) || fail(s, 2)) && (c = call(s, id))
-                               && respond(s, c->invite, &c->from, code, u8(reason), 0, 0, 0) && end(s, c, code));
+B(AcceptCallSession, int id, int timeout) { ON_CALL(answer(s, c, timeout)); }
+B(RejectCallSession, int id, int code, BSTR reason) {
+    ON_CALL(((code >= 300 && code <= 699) || fail(s, 2)) && respond(s, c->invite, &c->from, code, u8(reason), "", "", "") && end(s, c, code));
 }
-static HRESULT CallSessionSendStatusResponse(Srv *s, int id, int code, BSTR reason, BSTR contact, short *r) {
-    Call *c; return done(s, r, guard(s) && ((code >= 100 && code <= 699) || fail(s, 2)) && (c = call(s, id))
-                               && respond(s, c->invite, &c->from, code, u8(reason), u8(contact), 0, 0) && (code < 300 || end(s, c, code)));
+B(CallSessionSendStatusResponse, int id, int code, BSTR reason, BSTR contact) {
+    ON_CALL(((code >= 100 && code <= 699) || fail(s, 2)) && respond(s, c->invite, &c->from, code, u8(reason), u8(contact), "", "") && (code < 300 || end(s, c, code)));
 }
-static HRESULT CallSessionMuteVoice(Srv *s, int id, short listen, short speak, short *r) {
-    Call *c = 0; int ok = guard(s) && (c = call(s, id));
-    if (ok) { c->mute = !!listen; c->speak = !!speak; }
-    return done(s, r, ok);
-}
-static HRESULT CloseCallSession(Srv *s, int id, short *r) { Call *c; return done(s, r, guard(s) && (c = call(s, id)) && close_call(s, c)); }
-static HRESULT RecordWaveSetCacheSize(Srv *s, int size, short *r) { int ok = guard(s) && (size > 0 || fail(s, 2)); if (ok) s->cache = size; return done(s, r, ok); }
+B(CallSessionMuteVoice, int id, short listen, short speak) { ON_CALL(1, c->mute = !!listen; c->speak = !!speak); }
+B(CloseCallSession, int id) { ON_CALL(close_call(s, c)); }
+B(RecordWaveSetCacheSize, int size) { SET(size > 0, s->cache = size); }
 static int start_wave(Srv *s, Call *c, const char *file, int type) {
     static const char head[44] = "RIFF\0\0\0\0WAVEfmt \x10\0\0\0\x01\0\x01\0\x40\x1f\0\0\x80\x3e\0\0\x02\0\x10\0data\0\0\0";
-    FILE *f;
     if (!*file) return fail(s, 2);
     if (c->wav) return fail(s, 5);
-    if (!(f = fopen(file, "wb"))) return fail(s, 3);
-    if (s->cache) setvbuf(f, 0, _IOFBF, s->cache);
-    fwrite(head, 44, 1, f); c->wav = f; c->bytes = c->paused = 0; c->wtype = type; return 1;
+    if (!(c->wav = fopen(file, "wb"))) return fail(s, 3);
+    if (s->cache) setvbuf(c->wav, 0, _IOFBF, s->cache);
+    fwrite(head, 44, 1, c->wav); c->bytes = c->paused = 0; c->wtype = type; return 1;
 }
-static HRESULT RecordWaveStartToCallSession(Srv *s, int id, BSTR file, int type, short *r) { Call *c; return done(s, r, guard(s) && (c = call(s, id)) && start_wave(s, c, u8(file), type)); }
-static HRESULT RecordWaveStopToCallSession(Srv *s, int id) { Call *c; return done(s, 0, guard(s) && (c = call(s, id)) && stop_wave(s, c)); }
-static HRESULT RecordWavePauseToCallSession(Srv *s, int id, short on, short *r) {
-    Call *c = 0; int ok = guard(s) && (c = call(s, id)) && (c->wav || fail(s, 4));
-    if (ok) c->paused = !!on;
-    return done(s, r, ok);
-}
-static Tick *tick(Srv *s, int id) { for (Tick *k = s->ticks; k < s->ticks + 16; k++) if (k->ms && k->id == id) return k; return 0; }
-static HRESULT ZalvinorServerStartTick(Srv *s, int id, int ms, short *r) {
-    Tick *k = 0; int ok = guard(s) && (ms > 0 || fail(s, 2)) && (!tick(s, id) || fail(s, 5));
-    for (int i = 0; ok && !k && i < 16; i++) if (!s->ticks[i].ms) k = &s->ticks[i];
-    if (ok && !k) ok = full(s);
+B(RecordWaveStartToCallSession, int id, BSTR file, int type) { ON_CALL(start_wave(s, c, u8(file), type)); }
+M(RecordWaveStopToCallSession, int id) { short *r = 0; ON_CALL(stop_wave(s, c)); }
+B(RecordWavePauseToCallSession, int id, short on) { ON_CALL(c->wav || fail(s, 4), c->paused = !!on); }
+static Tick *tick(Srv *s, int id, int running) { for (Tick *k = s->ticks; k < s->ticks + 16; k++) if (running ? k->ms && k->id == id : !k->ms) return k; return 0; }
+B(ZalvinorServerStartTick, int id, int ms) {
+    Tick *k = 0; int ok = guard(s) && (ms > 0 || fail(s, 2)) && (!tick(s, id, 1) || fail(s, 5)) && ((k = tick(s, 0, 0)) || full(s));
     if (ok) *k = (Tick) {id, ms, now() + ms};
     return done(s, r, ok);
 }
-static HRESULT ZalvinorServerStopTick(Srv *s, int id, short *r) { Tick *k = 0; int ok = guard(s) && ((k = tick(s, id)) || fail(s, 4)); if (ok) k->ms = 0; return done(s, r, ok); }
-static HRESULT SetUserAgentName(Srv *s, BSTR name, short *r) { int ok = guard(s); if (ok) snprintf(s->ua, sizeof s->ua, "%s", u8(name)); return done(s, r, ok); }
-static HRESULT GetUserAgentName(Srv *s, BSTR *r) { return dones(s, r, guard(s) ? s->ua : ""); }
-static HRESULT SetSessionNameSDP(Srv *s, BSTR name, short *r) { int ok = guard(s); if (ok) snprintf(s->sdpname, sizeof s->sdpname, "%s", u8(name)); return done(s, r, ok); }
-static HRESULT GetSessionNameSDP(Srv *s, BSTR *r) { return dones(s, r, guard(s) ? s->sdpname : ""); }
-static HRESULT AudioSessionLost(Srv *s, short on, int secs, short *r) { int ok = guard(s) && (!on || secs > 0 || fail(s, 2)); if (ok) s->lost = on ? secs : 0; return done(s, r, ok); }
-static HRESULT DiagnosticLogSIP(Srv *s, short in, short out, short *r) { int ok = guard(s); if (ok) { s->login = in; s->logout = out; } return done(s, r, ok); }
+B(ZalvinorServerStopTick, int id) { Tick *k = 0; int ok = guard(s) && ((k = tick(s, id, 1)) || fail(s, 4)); if (ok) k->ms = 0; return done(s, r, ok); }
+B(SetUserAgentName, BSTR name) { SET(1, COPY(s->ua, u8(name))); }
+M(GetUserAgentName, BSTR *r) { return dones(s, r, guard(s) ? s->ua : ""); }
+B(SetSessionNameSDP, BSTR name) { SET(1, COPY(s->sdpname, u8(name))); }
+M(GetSessionNameSDP, BSTR *r) { return dones(s, r, guard(s) ? s->sdpname : ""); }
+B(AudioSessionLost, short on, int secs) { SET(!on || secs > 0, s->lost = on ? secs : 0); }
+B(DiagnosticLogSIP, short in, short out) { SET(1, s->login = in; s->logout = out); }
 static Hdr *header(Srv *s, int req, const char *name) {
-    for (Hdr *h = s->hdrs; h < s->hdrs + 32; h++) if (*h->name && h->req == req && !strcasecmp(h->name, name)) return h;
+    for (Hdr *h = s->hdrs; h < s->hdrs + 32; h++) if (h->req == req && !strcasecmp(h->name, name)) return h;
     return 0;
 }
-static HRESULT AddCustomHeader(Srv *s, int req, BSTR name, BSTR value, short *r) {
-    char *n = u8(name); Hdr *h = 0; int ok = guard(s) && (*n || fail(s, 2));
-    if (ok && !(h = header(s, req, n))) for (int i = 0; !h && i < 32; i++) if (!*s->hdrs[i].name) h = &s->hdrs[i];
-    if (ok && !h) ok = full(s);
-    if (ok) { h->req = req; snprintf(h->name, 64, "%s", n); snprintf(h->value, 256, "%s", u8(value)); }
+B(AddCustomHeader, int req, BSTR name, BSTR value) {
+    char *n = u8(name); Hdr *h = 0;
+    int ok = guard(s) && (*n || fail(s, 2)) && ((h = header(s, req, n)) || (h = header(s, 0, "")) || full(s));
+    if (ok) { h->req = req; COPY(h->name, n); COPY(h->value, u8(value)); }
     return done(s, r, ok);
 }
-static HRESULT RemoveCustomHeader(Srv *s, int req, BSTR name, short *r) { Hdr *h = 0; int ok = guard(s) && ((h = header(s, req, u8(name))) || fail(s, 4)); if (ok) *h->name = 0; return done(s, r, ok); }
-static HRESULT RemoveCustomHeaderAll(Srv *s, int req, short *r) {
+B(RemoveCustomHeader, int req, BSTR name) {
+    char *n = u8(name); Hdr *h = 0; int ok = guard(s) && ((*n && (h = header(s, req, n))) || fail(s, 4));
+    if (ok) *h = (Hdr) {0};
+    return done(s, r, ok);
+}
+B(RemoveCustomHeaderAll, int req) {
     int ok = guard(s);
-    for (Hdr *h = s->hdrs; ok && h < s->hdrs + 32; h++) if (h->req == req) *h->name = 0;
+    for (Hdr *h = s->hdrs; ok && h < s->hdrs + 32; h++) if (*h->name && h->req == req) *h = (Hdr) {0};
     return done(s, r, ok);
 }
-static HRESULT GetCallSessionTxCodec(Srv *s, int id, int *r) { Call *c; return donei(s, r, guard(s) && (c = call(s, id)) ? c->pt : -1); }
-static HRESULT GetCallSessionRxCodec(Srv *s, int id, int *r) { Call *c; return donei(s, r, guard(s) && (c = call(s, id)) ? c->rxpt : -1); }
-static HRESULT GetUserAgentNameCall(Srv *s, int id, BSTR *r) { Call *c; return dones(s, r, guard(s) && (c = call(s, id)) ? c->ua : ""); }
-static HRESULT GetCallSessionHeaderCallId(Srv *s, int id, BSTR *r) { Call *c; return dones(s, r, guard(s) && (c = call(s, id)) ? c->callid : ""); }
-static HRESULT GetCallSessionPeerType(Srv *s, int id, int *r) { Call *c; return donei(s, r, guard(s) && (c = call(s, id)) ? user(s, c->user) >= 0 : -1); }
-static HRESULT GetCallSessionPeerName(Srv *s, int id, BSTR *r) { Call *c; return dones(s, r, guard(s) && (c = call(s, id)) ? c->user : ""); }
-static HRESULT GetCallCount(Srv *s, int *r) { return donei(s, r, guard(s) ? ncalls(s) : -1); }
-static HRESULT AccessAudioPCM(Srv *s, int id, BSTR pipe, int type, short *r) {
-    Call *c = 0; char *p = u8(pipe); int fd = -1;
-    int ok = guard(s) && (c = call(s, id)) && (!*p || (fd = open(p, O_WRONLY | O_CREAT | O_APPEND | O_NONBLOCK | O_CLOEXEC, 0644)) >= 0 || fail(s, 3));
-    if (ok) { if (c->pfd >= 0) close(c->pfd); c->pfd = fd; c->access = 1; c->atype = type; }
-    return done(s, r, ok);
+M(GetCallSessionTxCodec, int id, int *r) { GET_INT(c->pt); }
+M(GetCallSessionRxCodec, int id, int *r) { GET_INT(c->rxpt); }
+M(GetUserAgentNameCall, int id, BSTR *r) { GET_STR(c->ua); }
+M(GetCallSessionHeaderCallId, int id, BSTR *r) { GET_STR(c->callid); }
+M(GetCallSessionPeerType, int id, int *r) { GET_INT(user(s, c->user) >= 0); }
+M(GetCallSessionPeerName, int id, BSTR *r) { GET_STR(c->user); }
+M(GetCallCount, int *r) { return donei(s, r, guard(s) ? ncalls(s) : -1); }
+B(AccessAudioPCM, int id, BSTR pipe, int type) {
+    char *p = u8(pipe); int fd = -1;
+    ON_CALL(!*p || (fd = open(p, O_WRONLY | O_CREAT | O_APPEND | O_NONBLOCK | O_CLOEXEC, 0644)) >= 0 || fail(s, 3),
+            if (c->pfd >= 0) close(c->pfd); c->pfd = fd; c->access = 1; c->atype = type);
 }
-static HRESULT AttackDetectScanSIP(Srv *s, BSTR domain, short *r) { int ok = guard(s) && (*u8(domain) || fail(s, 2)); if (ok) snprintf(s->scan, sizeof s->scan, "%s", u8(domain)); return done(s, r, ok); }
-static HRESULT AttackDetectFloodSIP(Srv *s, int limit, short *r) { int ok = guard(s) && (limit > 0 || fail(s, 2)); if (ok) s->flood = limit; return done(s, r, ok); }
-static HRESULT AttackDetectBruteForceSIP(Srv *s, int count, int secs, short *r) {
-    int ok = guard(s) && ((count > 0 && secs > 0) || fail(s, 2));
-    if (ok) { s->bfcount = count; s->bfsecs = secs; }
-    return done(s, r, ok);
+B(AttackDetectScanSIP, BSTR domain) { SET(*u8(domain), COPY(s->scan, u8(domain))); }
+B(AttackDetectFloodSIP, int limit) { SET(limit > 0, s->flood = limit); }
+B(AttackDetectBruteForceSIP, int count, int secs) { SET(count > 0 && secs > 0, s->bfcount = count; s->bfsecs = secs); }
+B(DetectStartVAD, int id, int level, int silence, int count, int analysis, int expiry, int process, int type) {
+    ON_CALL(1, free(c->vad.pcm); c->vad = (typeof(c->vad)) {1, level, silence, analysis, expiry, type};
+            c->vad.pcm = malloc(2 * (analysis > 0 ? analysis : 0) + 2); raise(s, EV_VAD_STARTED, id, 0, 0, 0));
 }
-static HRESULT DetectStartVAD(Srv *s, int id, int level, int silence, int count, int analysis, int expiry, int process, int type, short *r) {
-    Call *c = 0; int ok = guard(s) && (c = call(s, id));
-    if (ok) {
-        free(c->vad.pcm); memset(&c->vad, 0, sizeof c->vad);
-        c->vad.on = 1; c->vad.level = level; c->vad.silence = silence; c->vad.analysis = analysis; c->vad.expiry = expiry; c->vad.type = type;
-        c->vad.pcm = malloc(2 * (analysis > 0 ? analysis : 0) + 2);
-        raise(s, EV_VAD_STARTED, id, 0, 0, 0, 0);
-    }
-    return done(s, r, ok);
-}
-static HRESULT DetectStopVAD(Srv *s, int id) { Call *c = 0; int ok = guard(s) && (c = call(s, id)); if (ok) c->vad.on = 0; return done(s, 0, ok); }
+M(DetectStopVAD, int id) { short *r = 0; ON_CALL(1, c->vad.on = 0); }
 
-/* IUnknown, IDispatch, IConnectionPointContainer, IConnectionPoint */
+/* IUnknown, IDispatch (not implemented), IConnectionPointContainer, IConnectionPoint */
 static HRESULT QueryInterface(Srv *s, const GUID *iid, void **p) {
     if (EQ(iid, IID_Unknown) || EQ(iid, IID_Dispatch) || EQ(iid, IID_Server)) *p = s;
     else if (EQ(iid, IID_Container)) *p = &s->container;
@@ -538,7 +467,7 @@ static unsigned AddRef(Srv *s) { return __sync_add_and_fetch(&s->refs, 1); }
 static unsigned Release(Srv *s) {
     unsigned n = __sync_sub_and_fetch(&s->refs, 1);
     if (n) return n;
-    pthread_mutex_lock(&s->mu); s->nsinks = 0;
+    LOCK; s->nsinks = 0;
     if (s->init) uninit(s);
     pthread_mutex_unlock(&s->mu); free(s); return 0;
 }
@@ -558,13 +487,13 @@ static HRESULT FindConnectionPoint(Sub *o, const GUID *iid, void **p) {
 static HRESULT Advise(Sub *o, Unk *unk, unsigned *cookie) {
     Srv *s = o->s; Unk *sink; HRESULT h = ((HRESULT (*)(Unk *, const GUID *, Unk **)) unk->vt[0])(unk, &IID_Events, &sink);
     if (h) return h;
-    pthread_mutex_lock(&s->mu);
+    LOCK;
     if (s->nsinks == N) { pthread_mutex_unlock(&s->mu); ((unsigned (*)(Unk *)) sink->vt[2])(sink); return 0x80040201; }
     s->sinks[s->nsinks++] = (Sink) {*cookie = ++s->cookies, sink};
     pthread_mutex_unlock(&s->mu); return 0;
 }
 static HRESULT Unadvise(Sub *o, unsigned cookie) {
-    Srv *s = o->s; pthread_mutex_lock(&s->mu);
+    Srv *s = o->s; LOCK;
     for (int i = 0; i < s->nsinks; i++)
         if (s->sinks[i].cookie == cookie) {
             Unk *k = s->sinks[i].sink;
@@ -590,7 +519,7 @@ static void *point_vt[] = {PointQueryInterface, SubAddRef, SubRelease, NotImpl, 
 
 HRESULT CoInitialize(void *reserved) { return 0; }
 HRESULT CoInitializeEx(void *reserved, unsigned flags) { return 0; }
-HRESULT CoCreateInstance(const GUID *clsid, void *outer, unsigned ctx, const GUID *iid, void **p) {
+HRESULT CoCreateInstance(const GUID *clsid, void *outer, unsigned context, const GUID *iid, void **p) {
     pthread_mutexattr_t a; Srv *s; HRESULT h;
     if (!EQ(clsid, CLSID_Server)) { *p = 0; return 0x80040154; }
     s = calloc(1, sizeof *s); s->vt = server_vt; s->container = (Sub) {container_vt, s}; s->point = (Sub) {point_vt, s};
