@@ -22,6 +22,7 @@ typedef struct { void **vt; } Unk;
 typedef struct sockaddr_in Addr;
 #define N 64
 #define EQ(x, y) !memcmp(x, &y, sizeof y)
+#define EACH(p, a) for (typeof(&a[0]) p = a; p < a + sizeof a / sizeof *a; p++)
 #define LOCK pthread_mutex_lock(&s->mu)
 #define COPY(to, v) snprintf(to, sizeof to, "%s", v)
 #define M(name, ...) static HRESULT name(Srv *s, __VA_ARGS__)
@@ -77,7 +78,7 @@ static BSTR bstr(const char *t) {
 }
 
 static int fail(Srv *s, int code) {
-    static const char *t[] = {"", "not initialized", "invalid argument", "", "unknown session, registration, line, tick or header", "already open or already there"};
+    static const char *t[] = {"", "not initialized", "invalid argument", "", "unknown id or name", "already open or there"};
     s->err = code; COPY(s->errtext, code == 3 ? strerror(errno) : t[code]); return 0;
 }
 static int full(Srv *s) { errno = ENOSPC; return fail(s, 3); }
@@ -88,11 +89,10 @@ static HRESULT dones(Srv *s, BSTR *r, const char *v) { *r = bstr(v); return done
 
 /* Events: slot 7 + (DispId - 1) of each advised sink; unused trailing arguments are ignored. */
 static int raise(Srv *s, int id, long a, long b, long c, long d) {
-    Sink k[N]; int n = s->nsinks; memcpy(k, s->sinks, n * sizeof *k);
-    for (int i = 0; i < n; i++) ((HRESULT (*)(Unk *, long, long, long, long, long)) k[i].sink->vt[6 + id])(k[i].sink, a, b, c, d, 0);
+    for (Sink *k = s->sinks; k < s->sinks + s->nsinks; k++) ((HRESULT (*)(Unk *, long, long, long, long, long)) k->sink->vt[6 + id])(k->sink, a, b, c, d, 0);
     return 1;
 }
-static int ncalls(Srv *s) { int n = 0; for (int i = 0; i < N; i++) n += s->calls[i].state > 0; return n; }
+static int ncalls(Srv *s) { int n = 0; EACH(c, s->calls) n += c->state > 0; return n; }
 static void licence(Srv *s) { raise(s, EV_LICENCE, 0, ncalls(s), 0, 0); }
 
 static int resolve(const char *host, int port, Addr *a) {
@@ -101,9 +101,8 @@ static int resolve(const char *host, int port, Addr *a) {
     *a = *(Addr *) r->ai_addr; a->sin_port = htons(port); freeaddrinfo(r); return 1;
 }
 static int bind_to(Srv *s, int type, const char *ip, int port) {
-    Addr a; int fd, one = 1, e;
-    if (!resolve(ip, port, &a) || (fd = socket(AF_INET, type | SOCK_CLOEXEC, 0)) < 0) return fail(s, 3) - 1;
-    if (type == SOCK_STREAM) setsockopt(fd, SOL_SOCKET, SO_REUSEADDR, &one, sizeof one);
+    Addr a; int fd, e;
+    if (!resolve(ip, port, &a) || (fd = socket(AF_INET, type, 0)) < 0) return fail(s, 3) - 1;
     if (!bind(fd, (void *) &a, sizeof a) && (type != SOCK_STREAM || !listen(fd, 8))) return fd;
     e = errno; close(fd); errno = e; return fail(s, 3) - 1;
 }
@@ -124,21 +123,20 @@ static int hdr(const char *m, const char *name, char *out, int n) {
 }
 static int finish(Srv *s, char *o, int n, int req, const char *extra, const char *body, Addr *to) {
     if (*s->ua) n += snprintf(o + n, 8192 - n, "User-Agent: %s\r\n", s->ua);
-    for (Hdr *h = s->hdrs; h < s->hdrs + 32; h++) if (req && *h->name && h->req == req) n += snprintf(o + n, 8192 - n, "%s: %s\r\n", h->name, h->value);
+    EACH(h, s->hdrs) if (req && *h->name && h->req == req) n += snprintf(o + n, 8192 - n, "%s: %s\r\n", h->name, h->value);
     snprintf(o + n, 8192 - n, "%s%sContent-Length: %d\r\n\r\n%s", extra, *body ? "Content-Type: application/sdp\r\n" : "", (int) strlen(body), body);
     if (s->logout) fprintf(stderr, "SIP out:\n%s\n", o);
     sendto(s->udp, o, strlen(o), 0, (void *) to, sizeof *to); return 1;
 }
-static int respond(Srv *s, const char *req, Addr *to, int code, const char *reason, const char *contact, const char *extra, const char *body) {
+static int respond(Srv *s, const char *req, Addr *to, int code, const char *reason, const char *extra, const char *body) {
     static const char *keep[] = {"Via:", "From:", "To:", "Call-ID:", "CSeq:"};
-    char o[8192], cid[128], tag[20], me[96]; int n = snprintf(o, sizeof o, "SIP/2.0 %d %s\r\n", code, reason);
+    char o[8192], cid[128], tag[20]; int n = snprintf(o, sizeof o, "SIP/2.0 %d %s\r\n", code, reason);
     hdr(req, "Call-ID", cid, sizeof cid); snprintf(tag, sizeof tag, ";tag=%x", hash(cid));
     for (const char *l, *e, *p = strstr(req, "\r\n"); p && p[2] != '\r' && (e = strstr(l = p + 2, "\r\n")); p = e)
         for (int j = 0; j < 5; j++)
             if (!strncasecmp(l, keep[j], strlen(keep[j])))
                 n += snprintf(o + n, sizeof o - n, "%.*s%s\r\n", (int) (e - l), l, j == 2 && !memmem(l, e - l, ";tag=", 5) ? tag : "");
-    snprintf(me, sizeof me, "<sip:%s:%d>", route(s, 0, s->udpip), s->udpport);
-    n += snprintf(o + n, sizeof o - n, "Contact: %s\r\n", *contact ? contact : me);
+    if (strncmp(extra, "Contact:", 8)) n += snprintf(o + n, sizeof o - n, "Contact: <sip:%s:%d>\r\n", route(s, 0, s->udpip), s->udpport);
     return finish(s, o, n, 0, extra, body, to);
 }
 static int request(Srv *s, const char *method, const char *uri, const char *from, const char *to, const char *callid, int cseq, const char *extra, int req, Addr *dst) {
@@ -150,7 +148,7 @@ static int request(Srv *s, const char *method, const char *uri, const char *from
 
 /* Calls */
 static Call *call(Srv *s, int id) {
-    for (int i = 0; i < N; i++) if (s->calls[i].state && s->calls[i].id == id) return &s->calls[i];
+    EACH(c, s->calls) if (c->state && c->id == id) return c;
     fail(s, 4); return 0;
 }
 static int user(Srv *s, const char *name) { for (int i = 0; i < s->nusers; i++) if (!strcmp(s->users[i], name)) return i; return -1; }
@@ -172,20 +170,20 @@ static int close_call(Srv *s, Call *c) {
     char f[256], t[256], uri[128];
     hdr(c->invite, "From", f, sizeof f); hdr(c->invite, "To", t, sizeof t);
     snprintf(uri, sizeof uri, "sip:%s@%s:%d", c->user, inet_ntoa(c->from.sin_addr), ntohs(c->from.sin_port));
-    return (c->state >= 2 ? request(s, "BYE", uri, t, f, c->callid, 1, "", 2, &c->from) : respond(s, c->invite, &c->from, 603, "Decline", "", "", "")) && end(s, c, 0);
+    return (c->state >= 2 ? request(s, "BYE", uri, t, f, c->callid, 1, "", 2, &c->from) : respond(s, c->invite, &c->from, 603, "Decline", "", "")) && end(s, c, 0);
 }
 static void invite(Srv *s, const char *m, Addr *a, const char *cid) {
     const char *sdp = strstr(m, "\r\n\r\n"), *ml = sdp ? strstr(sdp, "m=audio ") : 0;
     int pt = -1, crypto = sdp && strstr(sdp, "a=crypto:"); char f[256]; Call *c = 0;
     if (ml) sscanf(ml, "m=audio %*d %*s %d", &pt);
-    if ((s->forced && crypto != s->crypto) || (pt != 0 && pt != 8)) { respond(s, m, a, 488, "Not Acceptable Here", "", "", ""); return; }
-    for (int i = 0; i < N && !c; i++) if (!s->calls[i].state) c = &s->calls[i];
-    if (!c) { respond(s, m, a, 486, "Busy Here", "", "", ""); return; }
+    if ((s->forced && crypto != s->crypto) || (pt != 0 && pt != 8)) { respond(s, m, a, 488, "Not Acceptable Here", "", ""); return; }
+    EACH(k, s->calls) if (!k->state) c = k;
+    if (!c) { respond(s, m, a, 486, "Busy Here", "", ""); return; }
     memset(c, 0, sizeof *c);
     c->id = ++s->lastcall; c->state = 1; c->pt = pt; c->rxpt = -1; c->media = c->pfd = -1; c->from = *a; c->invite = strdup(m);
     COPY(c->callid, cid); hdr(m, "User-Agent", c->ua, sizeof c->ua); hdr(m, "From", f, sizeof f);
     if ((ml = strstr(f, "sip:")) && strchr(ml, '@')) snprintf(c->user, sizeof c->user, "%.*s", (int) (strchr(ml, '@') - ml - 4), ml + 4);
-    respond(s, m, a, 180, "Ringing", "", "", "");
+    respond(s, m, a, 180, "Ringing", "", "");
     raise(s, EV_CREATED, c->id, 0, 0, 0); licence(s);
 }
 
@@ -193,7 +191,7 @@ static void invite(Srv *s, const char *m, Addr *a, const char *cid) {
    seconds (the stand-in's own rule). */
 static Peer *peer(Srv *s, Addr *a) {
     Peer *f = s->peers;
-    for (int i = 0; i < N; i++) { if (s->peers[i].ip == a->sin_addr.s_addr) return &s->peers[i]; if (!s->peers[i].ip) f = &s->peers[i]; }
+    EACH(p, s->peers) { if (p->ip == a->sin_addr.s_addr) return p; if (!p->ip) f = p; }
     memset(f, 0, sizeof *f); f->ip = a->sin_addr.s_addr; return f;
 }
 static void failure(Srv *s, Addr *a) {
@@ -214,15 +212,15 @@ static void sip(Srv *s, const char *m, Addr *a) {
     if (s->login) fprintf(stderr, "SIP in:\n%s\n", m);
     if (!strncmp(m, "SIP/2.0", 7) || dropped(s, m, a)) return;
     sscanf(m, "%15s", method); hdr(m, "Call-ID", cid, sizeof cid);
-    for (int i = 0; i < N; i++) if (s->calls[i].state && !strcmp(s->calls[i].callid, cid)) c = &s->calls[i];
+    EACH(k, s->calls) if (k->state && !strcmp(k->callid, cid)) c = k;
     if (!strcmp(method, "REGISTER")) {
-        for (int i = 0; i < N; i++) if (!s->regs[i].id) { s->regs[i] = (Reg) {++s->lastreg, strdup(m), *a}; break; }
+        EACH(g, s->regs) if (!g->id) { *g = (Reg) {++s->lastreg, strdup(m), *a}; break; }
     } else if (!strcmp(method, "INVITE") && !c) invite(s, m, a, cid);
     else if (!c) return;
     else if (!strcmp(method, "ACK") && c->state == 2) { c->state = 3; c->heard = now(); raise(s, EV_CONNECTED, c->id, 0, 0, 0); }
-    else if (!strcmp(method, "BYE")) { respond(s, m, a, 200, "OK", "", "", ""); raise(s, EV_HANGUP, c->id, 0, 0, 0); end(s, c, 200); }
+    else if (!strcmp(method, "BYE")) { respond(s, m, a, 200, "OK", "", ""); raise(s, EV_HANGUP, c->id, 0, 0, 0); end(s, c, 200); }
     else if (!strcmp(method, "CANCEL") && c->state == 1) {
-        respond(s, m, a, 200, "OK", "", "", ""); respond(s, c->invite, &c->from, 487, "Request Terminated", "", "", "");
+        respond(s, m, a, 200, "OK", "", ""); respond(s, c->invite, &c->from, 487, "Request Terminated", "", "");
         raise(s, EV_CANCELLED, c->id, 0, 0, 0); end(s, c, 487);
     }
 }
@@ -249,15 +247,15 @@ static void rtp(Srv *s, Call *c) {
         if ((c->rxpt != 0 && c->rxpt != 8) || c->mute) continue;
         for (int i = 0; i < k; i++) pcm[i] = c->rxpt ? alaw(b[12 + i]) : ulaw(b[12 + i]);
         if (c->wav && !c->paused) { fwrite(pcm, 2, k, c->wav); c->bytes += 2 * k; }
-        if (c->pfd >= 0 && write(c->pfd, pcm, 2 * k) < 0) perror("AccessAudioPCM");
+        if (c->pfd >= 0 && write(c->pfd, pcm, 2 * k)) {}
         if (c->access) raise(s, EV_PCM, c->id, c->atype, (long) pcm, 2 * k);
         vad(s, c, pcm, k);
     }
 }
 static void timers(Srv *s) {
     long t = now();
-    for (Tick *k = s->ticks; k < s->ticks + 16; k++) if (k->ms && t >= k->next) { k->next += k->ms; raise(s, EV_TICK, k->id, 0, 0, 0); }
-    for (Call *c = s->calls; c < s->calls + N; c++)
+    EACH(k, s->ticks) if (k->ms && t >= k->next) { k->next += k->ms; raise(s, EV_TICK, k->id, 0, 0, 0); }
+    EACH(c, s->calls)
         if (c->state == 2 && t >= c->deadline) { raise(s, EV_TIMEOUT, c->id, 0, 0, 0); end(s, c, 408); }
         else if (c->state == 3 && s->lost && t - c->heard >= s->lost * 1000L) { raise(s, EV_LOST, c->id, 0, 0, 0); end(s, c, 0); }
 }
@@ -268,7 +266,7 @@ static void *worker(void *p) {
         LOCK;
         if (!s->init || !pthread_equal(s->thr, pthread_self())) break;
         while (s->udp >= 0 && (l = sizeof a, k = recvfrom(s->udp, m, 4096, MSG_DONTWAIT, (void *) &a, &l)) > 0) { m[k] = 0; sip(s, m, &a); }
-        for (int i = 0; i < N; i++) if (s->calls[i].state && s->calls[i].media >= 0) rtp(s, &s->calls[i]);
+        EACH(c, s->calls) if (c->state && c->media >= 0) rtp(s, c);
         timers(s);
         pthread_mutex_unlock(&s->mu);
     }
@@ -277,8 +275,8 @@ static void *worker(void *p) {
 static void close_net(int *fd) { if (*fd >= 0) close(*fd); *fd = -1; }
 static void uninit(Srv *s) {
     pthread_t t = s->thr;
-    for (int i = 0; i < N; i++) if (s->calls[i].state) close_call(s, &s->calls[i]);
-    for (int i = 0; i < N; i++) if (s->regs[i].id) { free(s->regs[i].req); s->regs[i].id = 0; }
+    EACH(c, s->calls) if (c->state) close_call(s, c);
+    EACH(g, s->regs) if (g->id) { free(g->req); g->id = 0; }
     memset(s->ticks, 0, sizeof s->ticks); close_net(&s->udp); close_net(&s->tcp); close_net(&s->tls); s->init = 0;
     pthread_mutex_unlock(&s->mu);
     if (pthread_equal(t, pthread_self())) pthread_detach(t); else pthread_join(t, 0);
@@ -329,10 +327,10 @@ B(AddUser, BSTR name, BSTR password, BSTR codecs) {
     return done(s, r, ok);
 }
 M(RemoveUser, BSTR name) { int i = -1, ok = guard(s) && ((i = user(s, u8(name))) >= 0 || fail(s, 4)); if (ok) memcpy(s->users[i], s->users[--s->nusers], 64); return done(s, 0, ok); }
-static Reg *reg(Srv *s, int id) { for (int i = 0; i < N; i++) if (id && s->regs[i].id == id) return &s->regs[i]; fail(s, 4); return 0; }
+static Reg *reg(Srv *s, int id) { EACH(g, s->regs) if (id && g->id == id) return g; fail(s, 4); return 0; }
 static int answer_reg(Srv *s, Reg *g, int code, const char *reason, const char *extra) {
     if (code != 200) failure(s, &g->from);
-    respond(s, g->req, &g->from, code, reason, "", extra, ""); free(g->req); g->id = 0; return 1;
+    respond(s, g->req, &g->from, code, reason, extra, ""); free(g->req); g->id = 0; return 1;
 }
 static int reg_ok(Srv *s, Reg *g) {
     char e[32], x[64] = "";
@@ -349,7 +347,7 @@ B(AuthRegister, int id) {
     return done(s, r, ok && answer_reg(s, g, 401, "Unauthorized", x));
 }
 B(RegisterUserExpiry, int expiry) { SET(expiry > 0, s->expiry = expiry); }
-static Line *line(Srv *s, const char *name) { for (int i = 0; i < 16; i++) if (!strcmp(s->lines[i].name, name)) return &s->lines[i]; return 0; }
+static Line *line(Srv *s, const char *name) { EACH(l, s->lines) if (!strcmp(l->name, name)) return l; return 0; }
 B(AddLine, BSTR name, int type, BSTR display, BSTR usr, BSTR authuser, BSTR authpwd, BSTR realm, BSTR addr, int port, BSTR codecs) {
     char *n = u8(name), *a = u8(addr); Line *l = 0;
     int ok = guard(s) && ((*n && *a && port > 0 && port < 65536) || fail(s, 2)) && (!line(s, n) || fail(s, 5)) && ((l = line(s, "")) || full(s));
@@ -379,14 +377,15 @@ static int answer(Srv *s, Call *c, int timeout) {
     snprintf(sdp, sizeof sdp, "v=0\r\no=- %d %d IN IP4 %s\r\ns=%s\r\nc=IN IP4 %s\r\nt=0 0\r\nm=audio %d RTP/AVP %d\r\na=rtpmap:%d %s/8000\r\n",
              c->id, c->id, rip, *s->sdpname ? s->sdpname : "-", rip, port, c->pt, c->pt, c->pt ? "PCMA" : "PCMU");
     c->state = 2; c->deadline = now() + timeout * 1000L;
-    return respond(s, c->invite, &c->from, 200, "OK", "", "", sdp);
+    return respond(s, c->invite, &c->from, 200, "OK", "", sdp);
 }
 B(AcceptCallSession, int id, int timeout) { ON_CALL(answer(s, c, timeout)); }
 B(RejectCallSession, int id, int code, BSTR reason) {
-    ON_CALL(((code >= 300 && code <= 699) || fail(s, 2)) && respond(s, c->invite, &c->from, code, u8(reason), "", "", "") && end(s, c, code));
+    ON_CALL(((code >= 300 && code <= 699) || fail(s, 2)) && respond(s, c->invite, &c->from, code, u8(reason), "", "") && end(s, c, code));
 }
 B(CallSessionSendStatusResponse, int id, int code, BSTR reason, BSTR contact) {
-    ON_CALL(((code >= 100 && code <= 699) || fail(s, 2)) && respond(s, c->invite, &c->from, code, u8(reason), u8(contact), "", "") && (code < 300 || end(s, c, code)));
+    char x[2100]; snprintf(x, sizeof x, "Contact: %s\r\n", u8(contact));
+    ON_CALL(((code >= 100 && code <= 699) || fail(s, 2)) && respond(s, c->invite, &c->from, code, u8(reason), *u8(contact) ? x : "", "") && (code < 300 || end(s, c, code)));
 }
 B(CallSessionMuteVoice, int id, short listen, short speak) { ON_CALL(1, c->mute = !!listen; c->speak = !!speak); }
 B(CloseCallSession, int id) { ON_CALL(close_call(s, c)); }
@@ -402,7 +401,7 @@ static int start_wave(Srv *s, Call *c, const char *file, int type) {
 B(RecordWaveStartToCallSession, int id, BSTR file, int type) { ON_CALL(start_wave(s, c, u8(file), type)); }
 M(RecordWaveStopToCallSession, int id) { short *r = 0; ON_CALL(stop_wave(s, c)); }
 B(RecordWavePauseToCallSession, int id, short on) { ON_CALL(c->wav || fail(s, 4), c->paused = !!on); }
-static Tick *tick(Srv *s, int id, int running) { for (Tick *k = s->ticks; k < s->ticks + 16; k++) if (running ? k->ms && k->id == id : !k->ms) return k; return 0; }
+static Tick *tick(Srv *s, int id, int running) { EACH(k, s->ticks) if (running ? k->ms && k->id == id : !k->ms) return k; return 0; }
 B(ZalvinorServerStartTick, int id, int ms) {
     Tick *k = 0; int ok = guard(s) && (ms > 0 || fail(s, 2)) && (!tick(s, id, 1) || fail(s, 5)) && ((k = tick(s, 0, 0)) || full(s));
     if (ok) *k = (Tick) {id, ms, now() + ms};
@@ -416,7 +415,7 @@ M(GetSessionNameSDP, BSTR *r) { return dones(s, r, guard(s) ? s->sdpname : ""); 
 B(AudioSessionLost, short on, int secs) { SET(!on || secs > 0, s->lost = on ? secs : 0); }
 B(DiagnosticLogSIP, short in, short out) { SET(1, s->login = in; s->logout = out); }
 static Hdr *header(Srv *s, int req, const char *name) {
-    for (Hdr *h = s->hdrs; h < s->hdrs + 32; h++) if (h->req == req && !strcasecmp(h->name, name)) return h;
+    EACH(h, s->hdrs) if (h->req == req && !strcasecmp(h->name, name)) return h;
     return 0;
 }
 B(AddCustomHeader, int req, BSTR name, BSTR value) {
@@ -432,7 +431,7 @@ B(RemoveCustomHeader, int req, BSTR name) {
 }
 B(RemoveCustomHeaderAll, int req) {
     int ok = guard(s);
-    for (Hdr *h = s->hdrs; ok && h < s->hdrs + 32; h++) if (*h->name && h->req == req) *h = (Hdr) {0};
+    EACH(h, s->hdrs) if (ok && *h->name && h->req == req) *h = (Hdr) {0};
     return done(s, r, ok);
 }
 M(GetCallSessionTxCodec, int id, int *r) { GET_INT(c->pt); }
@@ -444,7 +443,7 @@ M(GetCallSessionPeerName, int id, BSTR *r) { GET_STR(c->user); }
 M(GetCallCount, int *r) { return donei(s, r, guard(s) ? ncalls(s) : -1); }
 B(AccessAudioPCM, int id, BSTR pipe, int type) {
     char *p = u8(pipe); int fd = -1;
-    ON_CALL(!*p || (fd = open(p, O_WRONLY | O_CREAT | O_APPEND | O_NONBLOCK | O_CLOEXEC, 0644)) >= 0 || fail(s, 3),
+    ON_CALL(!*p || (fd = open(p, O_WRONLY | O_CREAT | O_APPEND | O_NONBLOCK, 0644)) >= 0 || fail(s, 3),
             if (c->pfd >= 0) close(c->pfd); c->pfd = fd; c->access = 1; c->atype = type);
 }
 B(AttackDetectScanSIP, BSTR domain) { SET(*u8(domain), COPY(s->scan, u8(domain))); }
@@ -456,7 +455,7 @@ B(DetectStartVAD, int id, int level, int silence, int count, int analysis, int e
 }
 M(DetectStopVAD, int id) { short *r = 0; ON_CALL(1, c->vad.on = 0); }
 
-/* IUnknown, IDispatch (not implemented), IConnectionPointContainer, IConnectionPoint */
+/* IUnknown, IDispatch (no members), IConnectionPointContainer, IConnectionPoint */
 static HRESULT QueryInterface(Srv *s, const GUID *iid, void **p) {
     if (EQ(iid, IID_Unknown) || EQ(iid, IID_Dispatch) || EQ(iid, IID_Server)) *p = s;
     else if (EQ(iid, IID_Container)) *p = &s->container;
@@ -464,13 +463,8 @@ static HRESULT QueryInterface(Srv *s, const GUID *iid, void **p) {
     __sync_add_and_fetch(&s->refs, 1); return 0;
 }
 static unsigned AddRef(Srv *s) { return __sync_add_and_fetch(&s->refs, 1); }
-static unsigned Release(Srv *s) {
-    unsigned n = __sync_sub_and_fetch(&s->refs, 1);
-    if (n) return n;
-    LOCK; s->nsinks = 0;
-    if (s->init) uninit(s);
-    pthread_mutex_unlock(&s->mu); free(s); return 0;
-}
+/* A server object stays until the process ends, as Mono may release it from its finalizer thread. */
+static unsigned Release(Srv *s) { return __sync_sub_and_fetch(&s->refs, 1); }
 static HRESULT NotImpl(void) { return 0x80004001; }
 static HRESULT SubQueryInterface(Sub *o, const GUID *iid, void **p) { return QueryInterface(o->s, iid, p); }
 /* The connection point is an object of its own identity, as COM servers make them. */
@@ -518,7 +512,6 @@ static void *container_vt[] = {SubQueryInterface, SubAddRef, SubRelease, NotImpl
 static void *point_vt[] = {PointQueryInterface, SubAddRef, SubRelease, NotImpl, NotImpl, Advise, Unadvise, NotImpl};
 
 HRESULT CoInitialize(void *reserved) { return 0; }
-HRESULT CoInitializeEx(void *reserved, unsigned flags) { return 0; }
 HRESULT CoCreateInstance(const GUID *clsid, void *outer, unsigned context, const GUID *iid, void **p) {
     pthread_mutexattr_t a; Srv *s; HRESULT h;
     if (!EQ(clsid, CLSID_Server)) { *p = 0; return 0x80040154; }
