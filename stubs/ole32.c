@@ -1,7 +1,6 @@
-/* Stand-in for what Windows supplies to Interop.VelvoTor: COM's class creation (CoInitialize,
-   CoCreateInstance) and the registered recorder server behind IZalvinorServerREC, with the connection
-   point that raises its 14 events. Mono loads it as "ole32.dll" (stubs/libole32.so). SIP over UDP only,
-   no TLS, media received only (RTP, G.711); no licence key is ever accepted. */
+/* Stand-in for Windows' COM class creation and the registered recorder server behind IZalvinorServerREC,
+   with the connection point that raises its events; Mono loads it as "ole32.dll". SIP over UDP only, no
+   TLS, media received only (RTP, G.711); no licence key is ever accepted. */
 #define _GNU_SOURCE
 #include <arpa/inet.h>
 #include <errno.h>
@@ -43,25 +42,22 @@ enum { EV_PCM = 1, EV_CANCELLED, EV_CLOSED, EV_CONNECTED, EV_CREATED, EV_HANGUP,
        EV_VAD_EXPIRED, EV_VAD_STARTED, EV_WAVE, EV_TIMEOUT, EV_LICENCE, EV_TICK };
 
 typedef struct { /* state: 0 free, 1 ringing, 2 answered, 3 connected */
-    int id, state, pt, rxpt, media, mute, speak, paused, wtype, bytes, pfd, access, atype;
+    int id, state, pt, rxpt, media, mute, paused, wtype, bytes, pfd, access, atype;
     long deadline, heard; char callid[128], user[64], ua[128], *invite; Addr from; FILE *wav;
     struct { int on, level, silence, analysis, expiry, type, voiced, quiet, heard, n; short *pcm; } vad;
 } Call;
-typedef struct { int id; char *req; Addr from; } Reg;
-typedef struct { char name[64], from[300], uri[136], user[64], addr[128]; int port, cseq; } Line;
 typedef struct { int req; char name[64], value[256]; } Hdr;
 typedef struct { int id, ms; long next; } Tick;
-typedef struct { unsigned ip; int count, fails, blocked; long sec, first; } Peer;
 typedef struct { unsigned cookie; Unk *sink; } Sink;
 typedef struct Srv Srv;
 typedef struct { void **vt; Srv *s; } Sub;
 struct Srv {
     void **vt; Sub container, point; pthread_mutex_t mu; pthread_t thr;
-    int refs, init, err, udp, tcp, tls, udpport, rtpstart, rtpend, rtpnext, crypto, forced, expiry, cache,
-        lost, login, logout, flood, bfcount, bfsecs, lastcall, lastreg, nsinks, cookies, nusers, nroutes[2];
-    char errtext[256], key[256], realm[128], ua[128], sdpname[128], scan[128], udpip[64], rtpip[64];
-    char users[N][64], routes[2][16][2][64];
-    Call calls[N]; Reg regs[N]; Line lines[16]; Hdr hdrs[32]; Tick ticks[16]; Peer peers[N]; Sink sinks[N];
+    int refs, init, err, udp, tcp, tls, udpport, rtpstart, rtpend, rtpnext, crypto, forced, cache, lost, login, logout,
+        lastcall, nsinks, cookies, nusers;
+    char errtext[256], key[256], realm[128], ua[128], sdpname[128], udpip[64], rtpip[64];
+    char users[N][64], routes[2][2][64];
+    Call calls[N]; Hdr hdrs[32]; Tick ticks[16]; Sink sinks[N];
 };
 
 static long now(void) { struct timespec t; clock_gettime(CLOCK_MONOTONIC, &t); return t.tv_sec * 1000L + t.tv_nsec / 1000000; }
@@ -106,10 +102,8 @@ static int bind_to(Srv *s, int type, const char *ip, int port) {
     if (!bind(fd, (void *) &a, sizeof a) && (type != SOCK_STREAM || !listen(fd, 8))) return fd;
     e = errno; close(fd); errno = e; return fail(s, 3) - 1;
 }
-static const char *route(Srv *s, int k, const char *ip) {
-    for (int i = 0; i < s->nroutes[k]; i++) if (!strcmp(s->routes[k][i][0], ip)) return s->routes[k][i][1];
-    return ip;
-}
+/* One route each for SIP and RTP, the last one added (the stand-in's own rule). */
+static const char *route(Srv *s, int k, const char *ip) { return strcmp(s->routes[k][0], ip) ? ip : s->routes[k][1]; }
 
 /* SIP text: header values, answers built from a request, and the requests the server sends. */
 static int hdr(const char *m, const char *name, char *out, int n) {
@@ -178,7 +172,7 @@ static void invite(Srv *s, const char *m, Addr *a, const char *cid) {
     if (ml) sscanf(ml, "m=audio %*d %*s %d", &pt);
     if ((s->forced && crypto != s->crypto) || (pt != 0 && pt != 8)) { respond(s, m, a, 488, "Not Acceptable Here", "", ""); return; }
     EACH(k, s->calls) if (!k->state) c = k;
-    if (!c) { respond(s, m, a, 486, "Busy Here", "", ""); return; }
+    if (!c) return;
     memset(c, 0, sizeof *c);
     c->id = ++s->lastcall; c->state = 1; c->pt = pt; c->rxpt = -1; c->media = c->pfd = -1; c->from = *a; c->invite = strdup(m);
     COPY(c->callid, cid); hdr(m, "User-Agent", c->ua, sizeof c->ua); hdr(m, "From", f, sizeof f);
@@ -187,35 +181,13 @@ static void invite(Srv *s, const char *m, Addr *a, const char *cid) {
     raise(s, EV_CREATED, c->id, 0, 0, 0); licence(s);
 }
 
-/* Attack detection. Brute force counts failures from the first in a window of FailureInterval
-   seconds (the stand-in's own rule). */
-static Peer *peer(Srv *s, Addr *a) {
-    Peer *f = s->peers;
-    EACH(p, s->peers) { if (p->ip == a->sin_addr.s_addr) return p; if (!p->ip) f = p; }
-    memset(f, 0, sizeof *f); f->ip = a->sin_addr.s_addr; return f;
-}
-static void failure(Srv *s, Addr *a) {
-    Peer *p = peer(s, a); long t = now();
-    if (!s->bfcount) return;
-    if (t - p->first > s->bfsecs * 1000L) { p->first = t; p->fails = 0; }
-    if (++p->fails >= s->bfcount) p->blocked = 1;
-}
-static int dropped(Srv *s, const char *m, Addr *a) {
-    Peer *p = peer(s, a); long sec = now() / 1000; const char *u = strchr(m, ' '), *e = u ? strchr(u + 1, ' ') : 0, *h;
-    if (p->blocked || !e) return 1;
-    if (s->flood) { if (p->sec != sec) { p->sec = sec; p->count = 0; } if (++p->count > s->flood) return 1; }
-    h = memchr(u, '@', e - u); h = h ? h + 1 : strncasecmp(u + 1, "sip:", 4) ? u + 1 : u + 5;
-    return *s->scan && (strlen(s->scan) != strcspn(h, ":;> ") || strncasecmp(h, s->scan, strlen(s->scan)));
-}
 static void sip(Srv *s, const char *m, Addr *a) {
     char cid[128], method[16] = ""; Call *c = 0;
     if (s->login) fprintf(stderr, "SIP in:\n%s\n", m);
-    if (!strncmp(m, "SIP/2.0", 7) || dropped(s, m, a)) return;
+    if (!strncmp(m, "SIP/2.0", 7)) return;
     sscanf(m, "%15s", method); hdr(m, "Call-ID", cid, sizeof cid);
     EACH(k, s->calls) if (k->state && !strcmp(k->callid, cid)) c = k;
-    if (!strcmp(method, "REGISTER")) {
-        EACH(g, s->regs) if (!g->id) { *g = (Reg) {++s->lastreg, strdup(m), *a}; break; }
-    } else if (!strcmp(method, "INVITE") && !c) invite(s, m, a, cid);
+    if (!strcmp(method, "INVITE") && !c) invite(s, m, a, cid);
     else if (!c) return;
     else if (!strcmp(method, "ACK") && c->state == 2) { c->state = 3; c->heard = now(); raise(s, EV_CONNECTED, c->id, 0, 0, 0); }
     else if (!strcmp(method, "BYE")) { respond(s, m, a, 200, "OK", "", ""); raise(s, EV_HANGUP, c->id, 0, 0, 0); end(s, c, 200); }
@@ -276,14 +248,13 @@ static void close_net(int *fd) { if (*fd >= 0) close(*fd); *fd = -1; }
 static void uninit(Srv *s) {
     pthread_t t = s->thr;
     EACH(c, s->calls) if (c->state) close_call(s, c);
-    EACH(g, s->regs) if (g->id) { free(g->req); g->id = 0; }
     memset(s->ticks, 0, sizeof s->ticks); close_net(&s->udp); close_net(&s->tcp); close_net(&s->tls); s->init = 0;
     pthread_mutex_unlock(&s->mu);
     if (pthread_equal(t, pthread_self())) pthread_detach(t); else pthread_join(t, 0);
     LOCK;
 }
 
-/* IZalvinorServerREC, slots 7 on, in DispId order */
+/* IZalvinorServerREC, slots 7 on, in DispId order; registrations, lines and attack detection answer E_NOTIMPL */
 M(GetVersionFile, BSTR *r) { *r = bstr("1.0.0.0"); return 0; }
 M(GetVersionSDK, BSTR *r) { *r = bstr("ole32 stand-in 1.0"); return 0; }
 M(GetZalvinorErrorCode, int *r) { LOCK; return donei(s, r, s->err); }
@@ -314,61 +285,14 @@ B(SetNetworkMediaRTP, BSTR ip, int start) { SET(*u8(ip) && start > 0 && start < 
 B(SetListenPortRangeRTP, int start, int end) { SET(start > 0 && end < 65536 && start <= end, s->rtpstart = s->rtpnext = start; s->rtpend = end); }
 B(CryptoMediaNONE, short forced) { SET(1, s->crypto = 0; s->forced = !!forced); }
 B(CryptoMediaSDP, short forced) { SET(1, s->crypto = 1; s->forced = !!forced); }
-static int add_route(Srv *s, int k, const char *assigned, const char *router) {
-    if (!*assigned || !*router) return fail(s, 2);
-    if (s->nroutes[k] == 16) return full(s);
-    COPY(s->routes[k][s->nroutes[k]][0], assigned); COPY(s->routes[k][s->nroutes[k]++][1], router); return 1;
-}
-B(AddNetworkRouteSIP, BSTR assigned, BSTR router) { DO(add_route(s, 0, u8(assigned), u8(router))); }
-B(AddNetworkRouteRTP, BSTR assigned, BSTR router) { DO(add_route(s, 1, u8(assigned), u8(router))); }
+#define ROUTE(name, k) B(name, BSTR assigned, BSTR router) { SET(*u8(assigned) && *u8(router), COPY(s->routes[k][0], u8(assigned)); COPY(s->routes[k][1], u8(router))); }
+ROUTE(AddNetworkRouteSIP, 0) ROUTE(AddNetworkRouteRTP, 1)
 B(AddUser, BSTR name, BSTR password, BSTR codecs) {
     char *n = u8(name); int ok = guard(s) && (*n || fail(s, 2)) && (user(s, n) < 0 || fail(s, 5)) && (s->nusers < N || full(s));
     if (ok) COPY(s->users[s->nusers++], n);
     return done(s, r, ok);
 }
 M(RemoveUser, BSTR name) { int i = -1, ok = guard(s) && ((i = user(s, u8(name))) >= 0 || fail(s, 4)); if (ok) memcpy(s->users[i], s->users[--s->nusers], 64); return done(s, 0, ok); }
-static Reg *reg(Srv *s, int id) { EACH(g, s->regs) if (id && g->id == id) return g; fail(s, 4); return 0; }
-static int answer_reg(Srv *s, Reg *g, int code, const char *reason, const char *extra) {
-    if (code != 200) failure(s, &g->from);
-    respond(s, g->req, &g->from, code, reason, extra, ""); free(g->req); g->id = 0; return 1;
-}
-static int reg_ok(Srv *s, Reg *g) {
-    char e[32], x[64] = "";
-    if (s->expiry) snprintf(e, sizeof e, "%d", s->expiry); else hdr(g->req, "Expires", e, sizeof e);
-    if (*e) snprintf(x, sizeof x, "Expires: %s\r\n", e);
-    return answer_reg(s, g, 200, "OK", x);
-}
-B(AcceptRegister, int id) { Reg *g; DO((g = reg(s, id)) && reg_ok(s, g)); }
-B(AttachRegister, int id, BSTR name) { Reg *g; DO((g = reg(s, id)) && (user(s, u8(name)) >= 0 || fail(s, 4)) && reg_ok(s, g)); }
-B(RejectRegister, int id, int code, BSTR reason) { Reg *g; DO(((code >= 300 && code <= 699) || fail(s, 2)) && (g = reg(s, id)) && answer_reg(s, g, code, u8(reason), "")); }
-B(AuthRegister, int id) {
-    Reg *g; char x[256]; int ok = guard(s) && (g = reg(s, id));
-    if (ok) snprintf(x, sizeof x, "WWW-Authenticate: Digest realm=\"%s\", nonce=\"%08lx%08lx\", algorithm=MD5\r\n", s->realm, random(), random());
-    return done(s, r, ok && answer_reg(s, g, 401, "Unauthorized", x));
-}
-B(RegisterUserExpiry, int expiry) { SET(expiry > 0, s->expiry = expiry); }
-static Line *line(Srv *s, const char *name) { EACH(l, s->lines) if (!strcmp(l->name, name)) return l; return 0; }
-B(AddLine, BSTR name, int type, BSTR display, BSTR usr, BSTR authuser, BSTR authpwd, BSTR realm, BSTR addr, int port, BSTR codecs) {
-    char *n = u8(name), *a = u8(addr); Line *l = 0;
-    int ok = guard(s) && ((*n && *a && port > 0 && port < 65536) || fail(s, 2)) && (!line(s, n) || fail(s, 5)) && ((l = line(s, "")) || full(s));
-    if (ok) {
-        *l = (Line) {.port = port}; COPY(l->name, n); COPY(l->user, u8(usr)); COPY(l->addr, a); snprintf(l->uri, sizeof l->uri, "sip:%s", u8(realm));
-        snprintf(l->from, sizeof l->from, "\"%s\" <sip:%s@%s>", u8(display), l->user, l->uri + 4);
-    }
-    return done(s, r, ok);
-}
-M(RemoveLine, BSTR name) { char *n = u8(name); Line *l = 0; int ok = guard(s) && ((*n && (l = line(s, n))) || fail(s, 4)); if (ok) *l->name = 0; return done(s, 0, ok); }
-static int register_line(Srv *s, BSTR name, int expire) {
-    char *n = u8(name), extra[256], cid[128]; Line *l = *n ? line(s, n) : 0; Addr a;
-    if (!l) return fail(s, 4);
-    if (s->udp < 0) return fail(s, 1);
-    if (!resolve(l->addr, l->port, &a)) return fail(s, 3);
-    snprintf(extra, sizeof extra, "Contact: <sip:%s@%s:%d>\r\nExpires: %d\r\n", l->user, route(s, 0, s->udpip), s->udpport, expire);
-    snprintf(cid, sizeof cid, "%x@%s", hash(l->name), s->udpip);
-    return request(s, "REGISTER", l->uri, l->from, l->from, cid, ++l->cseq, extra, 1, &a);
-}
-B(RegisterLine, BSTR name, int expire) { DO(register_line(s, name, expire)); }
-B(UnRegisterLine, BSTR name) { DO(register_line(s, name, 0)); }
 static int answer(Srv *s, Call *c, int timeout) {
     const char *ip = *s->rtpip ? s->rtpip : s->udpip, *rip = route(s, 1, ip); char sdp[512]; int port = s->rtpnext;
     if (c->state != 1) return fail(s, 5);
@@ -387,7 +311,7 @@ B(CallSessionSendStatusResponse, int id, int code, BSTR reason, BSTR contact) {
     char x[2100]; snprintf(x, sizeof x, "Contact: %s\r\n", u8(contact));
     ON_CALL(((code >= 100 && code <= 699) || fail(s, 2)) && respond(s, c->invite, &c->from, code, u8(reason), *u8(contact) ? x : "", "") && (code < 300 || end(s, c, code)));
 }
-B(CallSessionMuteVoice, int id, short listen, short speak) { ON_CALL(1, c->mute = !!listen; c->speak = !!speak); }
+B(CallSessionMuteVoice, int id, short listen, short speak) { ON_CALL(1, c->mute = !!listen); }
 B(CloseCallSession, int id) { ON_CALL(close_call(s, c)); }
 B(RecordWaveSetCacheSize, int size) { SET(size > 0, s->cache = size); }
 static int start_wave(Srv *s, Call *c, const char *file, int type) {
@@ -446,9 +370,6 @@ B(AccessAudioPCM, int id, BSTR pipe, int type) {
     ON_CALL(!*p || (fd = open(p, O_WRONLY | O_CREAT | O_APPEND | O_NONBLOCK, 0644)) >= 0 || fail(s, 3),
             if (c->pfd >= 0) close(c->pfd); c->pfd = fd; c->access = 1; c->atype = type);
 }
-B(AttackDetectScanSIP, BSTR domain) { SET(*u8(domain), COPY(s->scan, u8(domain))); }
-B(AttackDetectFloodSIP, int limit) { SET(limit > 0, s->flood = limit); }
-B(AttackDetectBruteForceSIP, int count, int secs) { SET(count > 0 && secs > 0, s->bfcount = count; s->bfsecs = secs); }
 B(DetectStartVAD, int id, int level, int silence, int count, int analysis, int expiry, int process, int type) {
     ON_CALL(1, free(c->vad.pcm); c->vad = (typeof(c->vad)) {1, level, silence, analysis, expiry, type};
             c->vad.pcm = malloc(2 * (analysis > 0 ? analysis : 0) + 2); raise(s, EV_VAD_STARTED, id, 0, 0, 0));
@@ -501,13 +422,13 @@ static void *server_vt[] = {QueryInterface, AddRef, Release, NotImpl, NotImpl, N
     GetVersionFile, GetVersionSDK, GetZalvinorErrorCode, GetZalvinorErrorText, SetLicenseKey, Initialize, UnInitialize,
     OpenNetworkUDP, OpenNetworkTCP, OpenNetworkTLS, CloseNetworkUDP, CloseNetworkTCP, CloseNetworkTLS, SetNetworkMediaRTP,
     SetListenPortRangeRTP, CryptoMediaNONE, CryptoMediaSDP, AddNetworkRouteSIP, AddNetworkRouteRTP, AddUser, RemoveUser,
-    AcceptRegister, AttachRegister, RejectRegister, AuthRegister, RegisterUserExpiry, AddLine, RemoveLine, RegisterLine,
-    UnRegisterLine, AcceptCallSession, RejectCallSession, CallSessionSendStatusResponse, CallSessionMuteVoice, CloseCallSession,
+    NotImpl, NotImpl, NotImpl, NotImpl, NotImpl, NotImpl, NotImpl, NotImpl,
+    NotImpl, AcceptCallSession, RejectCallSession, CallSessionSendStatusResponse, CallSessionMuteVoice, CloseCallSession,
     RecordWaveSetCacheSize, RecordWaveStartToCallSession, RecordWaveStopToCallSession, RecordWavePauseToCallSession,
     ZalvinorServerStartTick, ZalvinorServerStopTick, SetUserAgentName, GetUserAgentName, SetSessionNameSDP, GetSessionNameSDP,
     AudioSessionLost, DiagnosticLogSIP, AddCustomHeader, RemoveCustomHeader, RemoveCustomHeaderAll, GetCallSessionTxCodec,
     GetCallSessionRxCodec, GetUserAgentNameCall, GetCallSessionHeaderCallId, GetCallSessionPeerType, GetCallSessionPeerName,
-    GetCallCount, AccessAudioPCM, AttackDetectScanSIP, AttackDetectFloodSIP, AttackDetectBruteForceSIP, DetectStartVAD, DetectStopVAD};
+    GetCallCount, AccessAudioPCM, NotImpl, NotImpl, NotImpl, DetectStartVAD, DetectStopVAD};
 static void *container_vt[] = {SubQueryInterface, SubAddRef, SubRelease, NotImpl, FindConnectionPoint};
 static void *point_vt[] = {PointQueryInterface, SubAddRef, SubRelease, NotImpl, NotImpl, Advise, Unadvise, NotImpl};
 

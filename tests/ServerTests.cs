@@ -48,7 +48,6 @@ namespace VelvoTor.Tests
 
         private void Send(string text) => peer.Send(Encoding.ASCII.GetBytes(text), text.Length, new IPEndPoint(IPAddress.Loopback, port));
 
-        /// <summary>Reads messages until one starts with the text given.</summary>
         private string Read(string start)
         {
             var sender = new IPEndPoint(IPAddress.Any, 0);
@@ -59,7 +58,6 @@ namespace VelvoTor.Tests
             return message;
         }
 
-        /// <summary>Takes events until each one given has come, in order.</summary>
         private void Expect(params string[] entries)
         {
             foreach (var entry in entries)
@@ -91,7 +89,7 @@ namespace VelvoTor.Tests
             Expect("connected 1");
         }
 
-        /// <summary>RTP frames of G.711 mu-law, a loud square wave or silence; then time to take them.</summary>
+        /// <summary>RTP frames of G.711 mu-law: a loud square wave, or silence.</summary>
         private void Rtp(int frames, bool tone)
         {
             var packet = new byte[172];
@@ -127,58 +125,20 @@ namespace VelvoTor.Tests
         }
 
         [Fact]
-        public void Transports()
+        public void TransportsAndMediaSetup()
         {
             Start();
-            Assert.False(server.OpenNetworkUDP("127.0.0.1", port) || server.OpenNetworkTLS("127.0.0.1", port, "no certificate"));
+            Assert.False(server.OpenNetworkTLS("127.0.0.1", port, "no certificate") || server.SetListenPortRangeRTP(media + 2, media));
             Assert.True(server.OpenNetworkTCP("127.0.0.1", port) && server.OpenNetworkTLS("127.0.0.1", media, "-----BEGIN CERTIFICATE-----"));
-            server.CloseNetworkUDP();
             server.CloseNetworkTCP();
             server.CloseNetworkTLS();
-            Assert.True(server.OpenNetworkUDP("127.0.0.1", port) && server.OpenNetworkTCP("127.0.0.1", port));
-        }
-
-        [Fact]
-        public void MediaSetup()
-        {
-            Start();
-            Assert.False(server.SetListenPortRangeRTP(media + 2, media));
-            Assert.True(server.SetListenPortRangeRTP(media, media + 1) && server.CryptoMediaSDP(false) && server.CryptoMediaNONE(true));
+            Assert.True(server.OpenNetworkTCP("127.0.0.1", port) && server.SetListenPortRangeRTP(media, media + 1) && server.CryptoMediaSDP(false) && server.CryptoMediaNONE(true));
             Assert.True(server.AddNetworkRouteSIP("127.0.0.1", "192.0.2.1") && server.AddNetworkRouteRTP("127.0.0.1", "192.0.2.2"));
             Invite("a");
             Assert.True(server.AcceptCallSession(1, 5));
             Assert.Matches("Contact: <sip:192.0.2.1:" + port + ">(.|\n)*c=IN IP4 192.0.2.2\r\nt=0 0\r\nm=audio " + media, Read("SIP/2.0 200"));
-        }
-
-        [Fact]
-        public void UsersAndRegistrations()
-        {
-            Start();
-            Assert.True(server.AddUser("alice", "secret", "PCMU") && server.RegisterUserExpiry(120));
-            for (int i = 0; i < 4; i++)
-            {
-                Send(Request("REGISTER", "r" + i));
-            }
-            Thread.Sleep(300);
-            Assert.True(server.AttachRegister(1, "alice") && !server.AcceptRegister(1) && server.AuthRegister(2) && server.AcceptRegister(3));
-            Assert.Contains("Expires: 120", Read("SIP/2.0 200"));
-            Read("SIP/2.0 401");
-            server.RemoveUser("alice");
-            Assert.False(server.AttachRegister(4, "alice") || server.RejectRegister(4, 200, "OK"));
-            Assert.True(server.RejectRegister(4, 403, "Forbidden"));
-        }
-
-        [Fact]
-        public void LinesAndCustomHeaders()
-        {
-            Start();
-            Assert.True(server.AddLine("trunk", 0, "Desk", "desk", "desk", "pw", "pbx.test", "127.0.0.1", ((IPEndPoint) peer.Client.LocalEndPoint).Port, "PCMU"));
-            Assert.True(server.AddCustomHeader(1, "X-One", "1") && server.AddCustomHeader(1, "X-Two", "2") && server.RemoveCustomHeader(1, "X-Two"));
-            Assert.True(server.RegisterLine("trunk", 600) && server.RemoveCustomHeaderAll(1) && server.UnRegisterLine("trunk"));
-            Assert.Matches("From: \"Desk\" <sip:desk@pbx.test>;tag=(.|\n)*\r\nX-One: 1\r\nContact: <sip:desk@127.0.0.1:" + port + ">\r\nExpires: 600", Read("REGISTER sip:pbx.test"));
-            Assert.Contains("CSeq: 2 REGISTER\r\nContact: <sip:desk@127.0.0.1:" + port + ">\r\nExpires: 0", Read("REGISTER"));
-            server.RemoveLine("trunk");
-            Assert.False(server.RegisterLine("trunk", 600));
+            server.CloseNetworkUDP();
+            Assert.True(server.OpenNetworkUDP("127.0.0.1", port));
         }
 
         [Fact]
@@ -211,44 +171,43 @@ namespace VelvoTor.Tests
         public void CallInformation()
         {
             Start();
-            Assert.True(server.AddUser("alice", "secret", "PCMU"));
+            Assert.True(server.AddUser("alice", "secret", "PCMU") && !server.AddUser("alice", "", ""));
             Connect();
             Rtp(1, false);
             Assert.Equal("0 0 1 1 phone call alice", string.Join(" ", server.GetCallSessionTxCodec(1), server.GetCallSessionRxCodec(1), server.GetCallSessionPeerType(1),
                 server.GetCallCount(), server.GetUserAgentNameCall(1), server.GetCallSessionHeaderCallId(1), server.GetCallSessionPeerName(1)));
-            Assert.True(server.AddCustomHeader(2, "X-Reason", "done") && server.CloseCallSession(1));
-            Assert.Contains("CSeq: 1 BYE\r\nX-Reason: done", Read("BYE sip:alice@127.0.0.1:"));
+            server.RemoveUser("alice");
+            Assert.Equal(0, server.GetCallSessionPeerType(1));
         }
 
         [Fact]
-        public void Recording()
+        public void CustomHeadersGoOutWithBye()
         {
+            Start();
+            Connect();
+            Assert.True(server.AddCustomHeader(2, "X-One", "1") && server.AddCustomHeader(2, "X-One", "2") && server.AddCustomHeader(1, "X-Two", "2"));
+            Assert.True(server.AddCustomHeader(2, "X-Three", "3") && server.RemoveCustomHeader(2, "X-Three") && server.RemoveCustomHeaderAll(1));
+            Assert.True(server.CloseCallSession(1));
+            Assert.Contains("CSeq: 1 BYE\r\nX-One: 2\r\nContent-Length: 0", Read("BYE sip:alice@127.0.0.1:"));
+        }
+
+        [Fact]
+        public void RecordingAndRawAudio()
+        {
+            var samples = new ConcurrentQueue<short>();
+            events.OnCallSessionAccessAudioPCM += (id, type, data, size, pcmType) => samples.Enqueue(Marshal.ReadInt16(new IntPtr(data)));
             events.OnCallSessionRecordedWaveREC += (id, data, size, type) => log.Add("recorded " + size + " " + type);
             var file = Path.GetTempFileName();
             Start();
             Connect();
-            Assert.True(server.RecordWaveSetCacheSize(4096) && server.RecordWaveStartToCallSession(1, file, 3));
+            Assert.True(server.RecordWaveSetCacheSize(4096) && server.RecordWaveStartToCallSession(1, file, 3) && server.AccessAudioPCM(1, file + ".pcm", 1));
             Rtp(3, true);
             Assert.True(server.RecordWavePauseToCallSession(1, true));
             Rtp(2, true);
             server.RecordWaveStopToCallSession(1);
             Expect("recorded 960 3");
             var wave = File.ReadAllBytes(file);
-            Assert.Equal(new[] { 44 + 960, 8000, 960, -32124 }, new[] { wave.Length, BitConverter.ToInt32(wave, 24), BitConverter.ToInt32(wave, 40), BitConverter.ToInt16(wave, 44) });
-        }
-
-        [Fact]
-        public void RawAudio()
-        {
-            var samples = new ConcurrentQueue<short>();
-            events.OnCallSessionAccessAudioPCM += (id, type, data, size, pcmType) => samples.Enqueue(Marshal.ReadInt16(new IntPtr(data)));
-            var file = Path.GetTempFileName();
-            Start();
-            Connect();
-            Assert.True(server.AccessAudioPCM(1, file, 1));
-            Rtp(2, true);
-            Assert.Equal(new short[] { -32124, -32124 }, samples.ToArray());
-            Assert.Equal(640, File.ReadAllBytes(file).Length);
+            Assert.Equal(new[] { 44 + 960, 8000, 960, -32124, 5, 1600 }, new[] { wave.Length, BitConverter.ToInt32(wave, 24), BitConverter.ToInt32(wave, 40), BitConverter.ToInt16(wave, 44), samples.Count, (int) new FileInfo(file + ".pcm").Length });
         }
 
         [Fact]
@@ -285,17 +244,6 @@ namespace VelvoTor.Tests
             Assert.True(seen > 0 && removed == seen && server.ZalvinorServerStopTick(7) && !server.ZalvinorServerStopTick(7));
         }
 
-        [Fact]
-        public void AgentAndSessionNames()
-        {
-            Start();
-            Assert.True(server.SetUserAgentName("rec/2") && server.SetSessionNameSDP("archive"));
-            Assert.Equal("rec/2 archive", server.GetUserAgentName() + " " + server.GetSessionNameSDP());
-            Invite("a");
-            Assert.True(server.AcceptCallSession(1, 5));
-            Assert.Matches("User-Agent: rec/2(.|\n)*s=archive", Read("SIP/2.0 200"));
-        }
-
         [DllImport("libc")]
         private static extern int dup(int fd);
 
@@ -303,36 +251,22 @@ namespace VelvoTor.Tests
         private static extern int dup2(int fd, int to);
 
         [Fact]
-        public void DiagnosticLog()
+        public void NamesAndDiagnosticLog()
         {
             Start();
             var path = Path.GetTempFileName();
+            Assert.True(server.SetUserAgentName("rec/2") && server.SetSessionNameSDP("archive") && server.DiagnosticLogSIP(true, true));
+            Assert.Equal("rec/2 archive", server.GetUserAgentName() + " " + server.GetSessionNameSDP());
             using (var capture = new FileStream(path, FileMode.Create))
             {
                 int saved = dup(2);
                 dup2((int) capture.SafeFileHandle.DangerousGetHandle(), 2);
-                Assert.True(server.DiagnosticLogSIP(true, true));
                 Invite("a");
+                Assert.True(server.AcceptCallSession(1, 5));
+                Assert.Matches("User-Agent: rec/2(.|\n)*s=archive", Read("SIP/2.0 200"));
                 dup2(saved, 2);
             }
             Assert.Matches("SIP in:\nINVITE sip:rec@example.test(.|\n)*SIP out:\nSIP/2.0 180 Ringing", File.ReadAllText(path));
-        }
-
-        [Fact]
-        public void AttackDetection()
-        {
-            Start();
-            Assert.True(server.AttackDetectScanSIP("example.test") && server.AttackDetectFloodSIP(3) && server.AttackDetectBruteForceSIP(2, 60));
-            Send(Request("INVITE", "scan", "other.test"));
-            for (int i = 0; i < 4; i++)
-            {
-                Send(Request("REGISTER", "r" + i));
-            }
-            Thread.Sleep(1000);
-            Assert.True(server.GetCallCount() == 0 && !server.AcceptRegister(3) && server.RejectRegister(1, 403, "No") && server.AuthRegister(2));
-            Send(Request("REGISTER", "blocked"));
-            Thread.Sleep(300);
-            Assert.False(server.AcceptRegister(3));
         }
     }
 }
