@@ -1,7 +1,8 @@
 STUB = stubs/libole32.so
 LISTEN ?= 127.0.0.1
-SIP_PORT ?= $(shell python3 -c 'import socket; s=socket.socket(2,2); s.bind(("",0)); print(s.getsockname()[1])')
-RTP_PORT ?= 20000
+FREE = $(shell python3 -c 'import socket; s=socket.socket(2,2); s.bind(("",0)); print(s.getsockname()[1])')
+SIP_PORT ?= $(FREE)
+RTP_PORT ?= $(FREE)
 
 $(STUB): stubs/ole32.c
 	cc -shared -fPIC -pthread -O2 -o $@ $<

@@ -40,12 +40,11 @@ namespace VelvoTor
             lock (this)
             {
                 int i = m_aEventSinkHelpers.FindIndex(sink => sink.m_handler.Equals(handler));
-                if (i < 0)
+                if (i >= 0)
                 {
-                    return;
+                    m_ConnectionPoint.Unadvise(m_aEventSinkHelpers[i].m_dwCookie);
+                    m_aEventSinkHelpers.RemoveAt(i);
                 }
-                m_ConnectionPoint.Unadvise(m_aEventSinkHelpers[i].m_dwCookie);
-                m_aEventSinkHelpers.RemoveAt(i);
             }
         }
 

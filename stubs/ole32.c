@@ -105,7 +105,7 @@ static int bind_to(Srv *s, int type, const char *ip, int port) {
 /* One route each for SIP and RTP, the last one added (the stand-in's own rule). */
 static const char *route(Srv *s, int k, const char *ip) { return strcmp(s->routes[k][0], ip) ? ip : s->routes[k][1]; }
 
-/* SIP text: header values, answers built from a request, and the requests the server sends. */
+/* SIP text: header values, answers built from a request, and the BYE the server sends. */
 static int hdr(const char *m, const char *name, char *out, int n) {
     size_t l = strlen(name);
     for (const char *p = strstr(m, "\r\n"); p && p[2] != '\r'; p = strstr(p + 2, "\r\n"))
@@ -133,12 +133,6 @@ static int respond(Srv *s, const char *req, Addr *to, int code, const char *reas
     if (strncmp(extra, "Contact:", 8)) n += snprintf(o + n, sizeof o - n, "Contact: <sip:%s:%d>\r\n", route(s, 0, s->udpip), s->udpport);
     return finish(s, o, n, 0, extra, body, to);
 }
-static int request(Srv *s, const char *method, const char *uri, const char *from, const char *to, const char *callid, int cseq, const char *extra, int req, Addr *dst) {
-    char o[8192]; int n = snprintf(o, sizeof o, "%s %s SIP/2.0\r\nVia: SIP/2.0/UDP %s:%d;branch=z9hG4bK%lx\r\nMax-Forwards: 70\r\n"
-        "From: %s;tag=%x\r\nTo: %s\r\nCall-ID: %s\r\nCSeq: %d %s\r\n", method, uri, route(s, 0, s->udpip), s->udpport, random(),
-        from, hash(callid), to, callid, cseq, method);
-    return finish(s, o, n, req, extra, "", dst);
-}
 
 /* Calls */
 static Call *call(Srv *s, int id) {
@@ -161,10 +155,13 @@ static int end(Srv *s, Call *c, int code) {
     raise(s, EV_CLOSED, c->id, code, 0, 0); licence(s); return 1;
 }
 static int close_call(Srv *s, Call *c) {
-    char f[256], t[256], uri[128];
+    char f[256], t[256], o[8192]; int n;
+    if (c->state < 2) return respond(s, c->invite, &c->from, 603, "Decline", "", "") && end(s, c, 0);
     hdr(c->invite, "From", f, sizeof f); hdr(c->invite, "To", t, sizeof t);
-    snprintf(uri, sizeof uri, "sip:%s@%s:%d", c->user, inet_ntoa(c->from.sin_addr), ntohs(c->from.sin_port));
-    return (c->state >= 2 ? request(s, "BYE", uri, t, f, c->callid, 1, "", 2, &c->from) : respond(s, c->invite, &c->from, 603, "Decline", "", "")) && end(s, c, 0);
+    n = snprintf(o, sizeof o, "BYE sip:%s@%s:%d SIP/2.0\r\nVia: SIP/2.0/UDP %s:%d;branch=z9hG4bK%lx\r\nMax-Forwards: 70\r\nFrom: %s;tag=%x\r\n"
+        "To: %s\r\nCall-ID: %s\r\nCSeq: 1 BYE\r\n", c->user, inet_ntoa(c->from.sin_addr), ntohs(c->from.sin_port), route(s, 0, s->udpip), s->udpport,
+        random(), t, hash(c->callid), f, c->callid);
+    return finish(s, o, n, 2, "", "", &c->from) && end(s, c, 0);
 }
 static void invite(Srv *s, const char *m, Addr *a, const char *cid) {
     const char *sdp = strstr(m, "\r\n\r\n"), *ml = sdp ? strstr(sdp, "m=audio ") : 0;
@@ -384,7 +381,7 @@ static HRESULT QueryInterface(Srv *s, const GUID *iid, void **p) {
     __sync_add_and_fetch(&s->refs, 1); return 0;
 }
 static unsigned AddRef(Srv *s) { return __sync_add_and_fetch(&s->refs, 1); }
-/* A server object stays until the process ends, as Mono may release it from its finalizer thread. */
+/* Server objects live until the process ends (the stand-in's own rule). */
 static unsigned Release(Srv *s) { return __sync_sub_and_fetch(&s->refs, 1); }
 static HRESULT NotImpl(void) { return 0x80004001; }
 static HRESULT SubQueryInterface(Sub *o, const GUID *iid, void **p) { return QueryInterface(o->s, iid, p); }
