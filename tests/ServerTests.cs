@@ -156,7 +156,7 @@ namespace VelvoTor.Tests
             Invite("cancel");
             Send(Request("CANCEL", "cancel"));
             Invite("late");
-            Assert.True(server.SetNetworkMediaRTP("127.0.0.1", FreePort()) && server.AcceptCallSession(4, 1));
+            Assert.True(server.SetNetworkMediaRTP("127.0.0.1", FreePort()) && server.AcceptCallSession(4, 2));
             Invite("reject");
             Assert.True(server.CallSessionSendStatusResponse(5, 183, "Progress", "<sip:desk@h>") && server.CallSessionMuteVoice(5, true, true));
             Assert.Contains("Contact: <sip:desk@h>", Read("SIP/2.0 183"));
