@@ -162,7 +162,7 @@ namespace VelvoTor.Tests
             Assert.Contains("Contact: <sip:desk@h>", Read("SIP/2.0 183"));
             Assert.True(!server.RejectCallSession(5, 200, "OK") && server.RejectCallSession(5, 486, "Busy"));
             Invite("close");
-            Assert.True(server.CloseCallSession(6) && !server.CloseCallSession(6));
+            Assert.True(server.CloseCallSession(6) && !server.CloseCallSession(6) && server.GetZalvinorErrorCode() == 4);
             Expect("hangup 2", "closed 2 200", "cancelled 3", "closed 3 487", "closed 5 486", "closed 6 0");
             Expect("lost 1", "closed 1 0", "timeout 4", "closed 4 408");
         }
