@@ -55,7 +55,7 @@ struct Srv {
     void **vt; Sub container, point; pthread_mutex_t mu; pthread_t thr;
     int refs, init, err, udp, tcp, tls, udpport, rtpstart, rtpend, rtpnext, crypto, forced, cache, lost, login, logout,
         lastcall, nsinks, cookies, nusers;
-    char errtext[256], key[256], realm[128], ua[128], sdpname[128], udpip[64], rtpip[64];
+    char errtext[256], key[256], ua[128], sdpname[128], udpip[64], rtpip[64];
     char users[N][64], routes[2][2][64];
     Call calls[N]; Hdr hdrs[32]; Tick ticks[16]; Sink sinks[N];
 };
@@ -260,7 +260,7 @@ M(SetLicenseKey, BSTR key) { LOCK; COPY(s->key, u8(key)); return done(s, 0, 1); 
 B(Initialize, BSTR realm) {
     int ok; LOCK;
     if ((ok = (*u8(realm) || fail(s, 2)) && (!s->init || fail(s, 5)))) {
-        COPY(s->realm, u8(realm)); s->init = 1;
+        s->init = 1;
         pthread_create(&s->thr, 0, worker, s); licence(s);
     }
     return done(s, r, ok);
