@@ -1,78 +1,56 @@
 namespace VelvoTor
 {
     using System;
-    using System.Collections.Generic;
+    using System.Runtime.InteropServices;
     using System.Runtime.InteropServices.ComTypes;
 
     /// <summary>
-    /// Connects handlers to the server's connection point: each handler added advises a sink of its own.
+    /// Holds the handlers of the server's events and is itself their sink: advised once when created,
+    /// it raises each event from its source interface method, and is unadvised on Dispose.
     /// </summary>
-    internal sealed class _IZalvinorServerRECEvents_EventProvider : _IZalvinorServerRECEvents_Event, IDisposable
+    [ClassInterface(ClassInterfaceType.None)]
+    internal sealed class _IZalvinorServerRECEvents_EventProvider : _IZalvinorServerRECEvents_Event, _IZalvinorServerRECEvents, IDisposable
     {
-        private readonly IConnectionPointContainer m_ConnectionPointContainer;
-        private readonly List<_IZalvinorServerRECEvents_SinkHelper> m_aEventSinkHelpers = new List<_IZalvinorServerRECEvents_SinkHelper>();
-        private IConnectionPoint m_ConnectionPoint;
+        private readonly IConnectionPoint m_ConnectionPoint;
+        private readonly int m_dwCookie;
 
         public _IZalvinorServerRECEvents_EventProvider(object pSrc)
         {
-            m_ConnectionPointContainer = (IConnectionPointContainer) pSrc;
+            Guid iid = typeof(_IZalvinorServerRECEvents).GUID;
+            ((IConnectionPointContainer) pSrc).FindConnectionPoint(ref iid, out m_ConnectionPoint);
+            m_ConnectionPoint.Advise(this, out m_dwCookie);
         }
 
-        private void Add(Delegate handler)
-        {
-            lock (this)
-            {
-                if (m_ConnectionPoint == null)
-                {
-                    Guid iid = typeof(_IZalvinorServerRECEvents).GUID;
-                    m_ConnectionPointContainer.FindConnectionPoint(ref iid, out m_ConnectionPoint);
-                }
-                var sink = new _IZalvinorServerRECEvents_SinkHelper(handler);
-                int cookie;
-                m_ConnectionPoint.Advise(sink, out cookie);
-                sink.m_dwCookie = cookie;
-                m_aEventSinkHelpers.Add(sink);
-            }
-        }
+        public void Dispose() => m_ConnectionPoint.Unadvise(m_dwCookie);
 
-        private void Remove(Delegate handler)
-        {
-            lock (this)
-            {
-                int i = m_aEventSinkHelpers.FindIndex(sink => sink.m_handler.Equals(handler));
-                if (i >= 0)
-                {
-                    m_ConnectionPoint.Unadvise(m_aEventSinkHelpers[i].m_dwCookie);
-                    m_aEventSinkHelpers.RemoveAt(i);
-                }
-            }
-        }
+        public event _IZalvinorServerRECEvents_OnCallSessionAccessAudioPCMEventHandler OnCallSessionAccessAudioPCM;
+        public event _IZalvinorServerRECEvents_OnCallSessionCancelledEventHandler OnCallSessionCancelled;
+        public event _IZalvinorServerRECEvents_OnCallSessionClosedEventHandler OnCallSessionClosed;
+        public event _IZalvinorServerRECEvents_OnCallSessionConnectedEventHandler OnCallSessionConnected;
+        public event _IZalvinorServerRECEvents_OnCallSessionCreatedEventHandler OnCallSessionCreated;
+        public event _IZalvinorServerRECEvents_OnCallSessionHangupEventHandler OnCallSessionHangup;
+        public event _IZalvinorServerRECEvents_OnCallSessionLostEventHandler OnCallSessionLost;
+        public event _IZalvinorServerRECEvents_OnCallSessionMediaDetectCompletedVADEventHandler OnCallSessionMediaDetectCompletedVAD;
+        public event _IZalvinorServerRECEvents_OnCallSessionMediaDetectExpiredVADEventHandler OnCallSessionMediaDetectExpiredVAD;
+        public event _IZalvinorServerRECEvents_OnCallSessionMediaDetectStartedVADEventHandler OnCallSessionMediaDetectStartedVAD;
+        public event _IZalvinorServerRECEvents_OnCallSessionRecordedWaveRECEventHandler OnCallSessionRecordedWaveREC;
+        public event _IZalvinorServerRECEvents_OnCallSessionTimeoutEventHandler OnCallSessionTimeout;
+        public event _IZalvinorServerRECEvents_OnZalvinorLicenseChannelEventHandler OnZalvinorLicenseChannel;
+        public event _IZalvinorServerRECEvents_OnZalvinorServerTickEventHandler OnZalvinorServerTick;
 
-        public void Dispose()
-        {
-            lock (this)
-            {
-                foreach (var sink in m_aEventSinkHelpers)
-                {
-                    m_ConnectionPoint.Unadvise(sink.m_dwCookie);
-                }
-                m_aEventSinkHelpers.Clear();
-            }
-        }
-
-        public event _IZalvinorServerRECEvents_OnCallSessionAccessAudioPCMEventHandler OnCallSessionAccessAudioPCM { add { Add(value); } remove { Remove(value); } }
-        public event _IZalvinorServerRECEvents_OnCallSessionCancelledEventHandler OnCallSessionCancelled { add { Add(value); } remove { Remove(value); } }
-        public event _IZalvinorServerRECEvents_OnCallSessionClosedEventHandler OnCallSessionClosed { add { Add(value); } remove { Remove(value); } }
-        public event _IZalvinorServerRECEvents_OnCallSessionConnectedEventHandler OnCallSessionConnected { add { Add(value); } remove { Remove(value); } }
-        public event _IZalvinorServerRECEvents_OnCallSessionCreatedEventHandler OnCallSessionCreated { add { Add(value); } remove { Remove(value); } }
-        public event _IZalvinorServerRECEvents_OnCallSessionHangupEventHandler OnCallSessionHangup { add { Add(value); } remove { Remove(value); } }
-        public event _IZalvinorServerRECEvents_OnCallSessionLostEventHandler OnCallSessionLost { add { Add(value); } remove { Remove(value); } }
-        public event _IZalvinorServerRECEvents_OnCallSessionMediaDetectCompletedVADEventHandler OnCallSessionMediaDetectCompletedVAD { add { Add(value); } remove { Remove(value); } }
-        public event _IZalvinorServerRECEvents_OnCallSessionMediaDetectExpiredVADEventHandler OnCallSessionMediaDetectExpiredVAD { add { Add(value); } remove { Remove(value); } }
-        public event _IZalvinorServerRECEvents_OnCallSessionMediaDetectStartedVADEventHandler OnCallSessionMediaDetectStartedVAD { add { Add(value); } remove { Remove(value); } }
-        public event _IZalvinorServerRECEvents_OnCallSessionRecordedWaveRECEventHandler OnCallSessionRecordedWaveREC { add { Add(value); } remove { Remove(value); } }
-        public event _IZalvinorServerRECEvents_OnCallSessionTimeoutEventHandler OnCallSessionTimeout { add { Add(value); } remove { Remove(value); } }
-        public event _IZalvinorServerRECEvents_OnZalvinorLicenseChannelEventHandler OnZalvinorLicenseChannel { add { Add(value); } remove { Remove(value); } }
-        public event _IZalvinorServerRECEvents_OnZalvinorServerTickEventHandler OnZalvinorServerTick { add { Add(value); } remove { Remove(value); } }
+        void _IZalvinorServerRECEvents.OnCallSessionAccessAudioPCM([In] int SessionId, [In] int AccessType, [In] long DataPCM, [In] int SizePCM, [In] int TypePCM) => OnCallSessionAccessAudioPCM?.Invoke(SessionId, AccessType, DataPCM, SizePCM, TypePCM);
+        void _IZalvinorServerRECEvents.OnCallSessionCancelled([In] int SessionId) => OnCallSessionCancelled?.Invoke(SessionId);
+        void _IZalvinorServerRECEvents.OnCallSessionClosed([In] int SessionId, [In] int ReasonCode) => OnCallSessionClosed?.Invoke(SessionId, ReasonCode);
+        void _IZalvinorServerRECEvents.OnCallSessionConnected([In] int SessionId) => OnCallSessionConnected?.Invoke(SessionId);
+        void _IZalvinorServerRECEvents.OnCallSessionCreated([In] int SessionId, [In] int ReasonCode) => OnCallSessionCreated?.Invoke(SessionId, ReasonCode);
+        void _IZalvinorServerRECEvents.OnCallSessionHangup([In] int SessionId) => OnCallSessionHangup?.Invoke(SessionId);
+        void _IZalvinorServerRECEvents.OnCallSessionLost([In] int SessionId) => OnCallSessionLost?.Invoke(SessionId);
+        void _IZalvinorServerRECEvents.OnCallSessionMediaDetectCompletedVAD([In] int SessionId, [In] long DataPCM, [In] int SizePCM, [In] int TypePCM) => OnCallSessionMediaDetectCompletedVAD?.Invoke(SessionId, DataPCM, SizePCM, TypePCM);
+        void _IZalvinorServerRECEvents.OnCallSessionMediaDetectExpiredVAD([In] int SessionId) => OnCallSessionMediaDetectExpiredVAD?.Invoke(SessionId);
+        void _IZalvinorServerRECEvents.OnCallSessionMediaDetectStartedVAD([In] int SessionId) => OnCallSessionMediaDetectStartedVAD?.Invoke(SessionId);
+        void _IZalvinorServerRECEvents.OnCallSessionRecordedWaveREC([In] int SessionId, [In] long DataREC, [In] int SizeREC, [In] int TypeREC) => OnCallSessionRecordedWaveREC?.Invoke(SessionId, DataREC, SizeREC, TypeREC);
+        void _IZalvinorServerRECEvents.OnCallSessionTimeout([In] int SessionId) => OnCallSessionTimeout?.Invoke(SessionId);
+        void _IZalvinorServerRECEvents.OnZalvinorLicenseChannel([In] int TotalChannels, [In] int UsedChannels) => OnZalvinorLicenseChannel?.Invoke(TotalChannels, UsedChannels);
+        void _IZalvinorServerRECEvents.OnZalvinorServerTick([In] int TickId) => OnZalvinorServerTick?.Invoke(TickId);
     }
 }
