@@ -53,7 +53,7 @@ typedef struct Srv Srv;
 typedef struct { void **vt; Srv *s; } Sub;
 struct Srv {
     void **vt; Sub container, point; pthread_mutex_t mu; pthread_t thr;
-    int refs, init, err, udp, tcp, tls, udpport, rtpstart, rtpend, rtpnext, crypto, forced, cache, lost, login, logout,
+    int init, err, udp, tcp, tls, udpport, rtpstart, rtpend, rtpnext, crypto, forced, cache, lost, login, logout,
         lastcall, nsinks, cookies, nusers;
     char errtext[256], key[256], ua[128], sdpname[128], udpip[64], rtpip[64];
     char users[N][64], routes[2][2][64];
@@ -62,9 +62,8 @@ struct Srv {
 
 static long now(void) { struct timespec t; clock_gettime(CLOCK_MONOTONIC, &t); return t.tv_sec * 1000L + t.tv_nsec / 1000000; }
 static unsigned hash(const char *t) { unsigned h = 5381; while (*t) h = h * 33 + (unsigned char) *t++; return h; }
-/* Strings: BSTR in, to text in one of ten per-thread buffers (no member takes more strings); text out,
-   as a BSTR that Mono 6.8 frees with free(text - 4), its byte length in the 4 bytes before it. Only ASCII
-   passes; any other character becomes '?' (the stand-in's own rule). */
+/* BSTR in: text in one of ten per-thread buffers; out: freed by Mono 6.8 as free(text - 4). ASCII only,
+   any other character becomes '?' (the stand-in's own rule). */
 static __thread char ring[10][2048]; static __thread int ri;
 static char *u8(BSTR b) { char *o = ring[ri++ % 10], *p = o; for (; b && *b && p < o + 2047; b++) *p++ = *b < 0x80 ? *b : '?'; *p = 0; return o; }
 static BSTR bstr(const char *t) {
@@ -105,7 +104,7 @@ static int bind_to(Srv *s, int type, const char *ip, int port) {
 /* One route each for SIP and RTP, the last one added (the stand-in's own rule). */
 static const char *route(Srv *s, int k, const char *ip) { return strcmp(s->routes[k][0], ip) ? ip : s->routes[k][1]; }
 
-/* SIP text: header values, answers built from a request, and the BYE the server sends. */
+/* SIP text */
 static int hdr(const char *m, const char *name, char *out, int n) {
     size_t l = strlen(name);
     for (const char *p = strstr(m, "\r\n"); p && p[2] != '\r'; p = strstr(p + 2, "\r\n"))
@@ -194,7 +193,7 @@ static void sip(Srv *s, const char *m, Addr *a) {
     }
 }
 
-/* Media: G.711 to 16-bit PCM, then the recording, the PCM access and the voice detection. */
+/* Media */
 static short ulaw(unsigned char u) { int t; u = ~u; t = (((u & 15) << 3) + 0x84) << ((u & 0x70) >> 4); return u & 0x80 ? 0x84 - t : t - 0x84; }
 static short alaw(unsigned char a) { int t, seg; a ^= 0x55; t = (a & 15) << 4; seg = (a & 0x70) >> 4; t = seg ? (t + 0x108) << (seg - 1) : t + 8; return a & 0x80 ? t : -t; }
 static void vad(Srv *s, Call *c, short *p, int k) {
@@ -274,7 +273,7 @@ B(OpenNetworkUDP, BSTR ip, int port) {
 }
 B(OpenNetworkTCP, BSTR ip, int port) { DO(open_net(s, &s->tcp, SOCK_STREAM, u8(ip), port)); }
 B(OpenNetworkTLS, BSTR ip, int port, BSTR pem) {
-    return done(s, r, guard(s) && (s->tls < 0 || fail(s, 5)) && (strstr(u8(pem), "-----BEGIN CERTIFICATE-----") || fail(s, 2)) && open_net(s, &s->tls, SOCK_STREAM, u8(ip), port));
+    return done(s, r, guard(s) && (strstr(u8(pem), "-----BEGIN CERTIFICATE-----") || fail(s, 2)) && open_net(s, &s->tls, SOCK_STREAM, u8(ip), port));
 }
 #define CLOSE(name, fd) static HRESULT name(Srv *s) { if (guard(s)) close_net(&s->fd); return done(s, 0, 1); }
 CLOSE(CloseNetworkUDP, udp) CLOSE(CloseNetworkTCP, tcp) CLOSE(CloseNetworkTLS, tls)
@@ -373,28 +372,25 @@ B(DetectStartVAD, int id, int level, int silence, int count, int analysis, int e
 }
 M(DetectStopVAD, int id) { short *r = 0; ON_CALL(1, c->vad.on = 0); }
 
-/* IUnknown, IDispatch (no members), IConnectionPointContainer, IConnectionPoint */
+/* IUnknown, IDispatch (no members), the connection point and its container */
 static HRESULT QueryInterface(Srv *s, const GUID *iid, void **p) {
     if (EQ(iid, IID_Unknown) || EQ(iid, IID_Dispatch) || EQ(iid, IID_Server)) *p = s;
     else if (EQ(iid, IID_Container)) *p = &s->container;
     else { *p = 0; return 0x80004002; }
-    __sync_add_and_fetch(&s->refs, 1); return 0;
+    return 0;
 }
-static unsigned AddRef(Srv *s) { return __sync_add_and_fetch(&s->refs, 1); }
-/* Server objects live until the process ends (the stand-in's own rule). */
-static unsigned Release(Srv *s) { return __sync_sub_and_fetch(&s->refs, 1); }
+/* Server objects live until the process ends (the stand-in's own rule), so no count is kept. */
+static unsigned Ref(void *o) { return 1; }
 static HRESULT NotImpl(void) { return 0x80004001; }
 static HRESULT SubQueryInterface(Sub *o, const GUID *iid, void **p) { return QueryInterface(o->s, iid, p); }
-/* The connection point is an object of its own identity, as COM servers make them. */
+/* The connection point has an identity of its own. */
 static HRESULT PointQueryInterface(Sub *o, const GUID *iid, void **p) {
     if (!EQ(iid, IID_Unknown) && !EQ(iid, IID_Point)) { *p = 0; return 0x80004002; }
-    *p = o; AddRef(o->s); return 0;
+    *p = o; return 0;
 }
-static unsigned SubAddRef(Sub *o) { return AddRef(o->s); }
-static unsigned SubRelease(Sub *o) { return Release(o->s); }
 static HRESULT FindConnectionPoint(Sub *o, const GUID *iid, void **p) {
     if (!EQ(iid, IID_Events)) { *p = 0; return 0x80040200; }
-    *p = &o->s->point; AddRef(o->s); return 0;
+    *p = &o->s->point; return 0;
 }
 static HRESULT Advise(Sub *o, Unk *unk, unsigned *cookie) {
     Srv *s = o->s; Unk *sink; HRESULT h = ((HRESULT (*)(Unk *, const GUID *, Unk **)) unk->vt[0])(unk, &IID_Events, &sink);
@@ -415,7 +411,7 @@ static HRESULT Unadvise(Sub *o, unsigned cookie) {
     pthread_mutex_unlock(&s->mu); return 0x80040200;
 }
 
-static void *server_vt[] = {QueryInterface, AddRef, Release, NotImpl, NotImpl, NotImpl, NotImpl,
+static void *server_vt[] = {QueryInterface, Ref, Ref, NotImpl, NotImpl, NotImpl, NotImpl,
     GetVersionFile, GetVersionSDK, GetZalvinorErrorCode, GetZalvinorErrorText, SetLicenseKey, Initialize, UnInitialize,
     OpenNetworkUDP, OpenNetworkTCP, OpenNetworkTLS, CloseNetworkUDP, CloseNetworkTCP, CloseNetworkTLS, SetNetworkMediaRTP,
     SetListenPortRangeRTP, CryptoMediaNONE, CryptoMediaSDP, AddNetworkRouteSIP, AddNetworkRouteRTP, AddUser, RemoveUser,
@@ -426,10 +422,9 @@ static void *server_vt[] = {QueryInterface, AddRef, Release, NotImpl, NotImpl, N
     AudioSessionLost, DiagnosticLogSIP, AddCustomHeader, RemoveCustomHeader, RemoveCustomHeaderAll, GetCallSessionTxCodec,
     GetCallSessionRxCodec, GetUserAgentNameCall, GetCallSessionHeaderCallId, GetCallSessionPeerType, GetCallSessionPeerName,
     GetCallCount, AccessAudioPCM, NotImpl, NotImpl, NotImpl, DetectStartVAD, DetectStopVAD};
-static void *container_vt[] = {SubQueryInterface, SubAddRef, SubRelease, NotImpl, FindConnectionPoint};
-static void *point_vt[] = {PointQueryInterface, SubAddRef, SubRelease, NotImpl, NotImpl, Advise, Unadvise, NotImpl};
+static void *container_vt[] = {SubQueryInterface, Ref, Ref, NotImpl, FindConnectionPoint};
+static void *point_vt[] = {PointQueryInterface, Ref, Ref, NotImpl, NotImpl, Advise, Unadvise, NotImpl};
 
-HRESULT CoInitialize(void *reserved) { return 0; }
 HRESULT CoCreateInstance(const GUID *clsid, void *outer, unsigned context, const GUID *iid, void **p) {
     pthread_mutexattr_t a; Srv *s; HRESULT h;
     if (!EQ(clsid, CLSID_Server)) { *p = 0; return 0x80040154; }

@@ -112,13 +112,28 @@ namespace VelvoTor.Tests
             Assert.Equal("2 invalid argument", server.GetZalvinorErrorCode() + " " + server.GetZalvinorErrorText());
         }
 
+        [DllImport("libc")]
+        private static extern int dup(int fd);
+
+        [DllImport("libc")]
+        private static extern int dup2(int fd, int to);
+
         [Fact]
-        public void LicenceStartAndStop()
+        public void LicenceStartStopAndDiagnosticLog()
         {
             events.OnZalvinorLicenseChannel += (total, used) => log.Add("licence " + total + " " + used);
             server.SetLicenseKey("ABCD-1234");
             Start();
-            Invite("a");
+            var path = Path.GetTempFileName();
+            Assert.True(server.DiagnosticLogSIP(true, true));
+            using (var capture = new FileStream(path, FileMode.Create))
+            {
+                int saved = dup(2);
+                dup2((int) capture.SafeFileHandle.DangerousGetHandle(), 2);
+                Invite("a");
+                dup2(saved, 2);
+            }
+            Assert.Matches("SIP in:\nINVITE sip:rec@example.test(.|\n)*SIP out:\nSIP/2.0 180 Ringing", File.ReadAllText(path));
             server.UnInitialize();
             Expect("created 1 0", "licence 0 1", "closed 1 0", "licence 0 0");
             Assert.False(server.OpenNetworkUDP("127.0.0.1", port));
@@ -223,28 +238,6 @@ namespace VelvoTor.Tests
             int seen = removed;
             Expect("tick 7", "tick 7");
             Assert.True(seen > 0 && removed == seen && server.ZalvinorServerStopTick(7) && !server.ZalvinorServerStopTick(7));
-        }
-
-        [DllImport("libc")]
-        private static extern int dup(int fd);
-
-        [DllImport("libc")]
-        private static extern int dup2(int fd, int to);
-
-        [Fact]
-        public void DiagnosticLog()
-        {
-            Start();
-            var path = Path.GetTempFileName();
-            Assert.True(server.DiagnosticLogSIP(true, true));
-            using (var capture = new FileStream(path, FileMode.Create))
-            {
-                int saved = dup(2);
-                dup2((int) capture.SafeFileHandle.DangerousGetHandle(), 2);
-                Invite("a");
-                dup2(saved, 2);
-            }
-            Assert.Matches("SIP in:\nINVITE sip:rec@example.test(.|\n)*SIP out:\nSIP/2.0 180 Ringing", File.ReadAllText(path));
         }
     }
 }
