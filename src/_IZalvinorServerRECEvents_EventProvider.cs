@@ -5,8 +5,7 @@ namespace VelvoTor
     using System.Runtime.InteropServices.ComTypes;
 
     /// <summary>
-    /// Holds the handlers of the server's events and is itself their sink: advised once when created,
-    /// it raises each event from its source interface method, and is unadvised on Dispose.
+    /// The server's events and their sink: advised once when created, unadvised on Dispose.
     /// </summary>
     [ClassInterface(ClassInterfaceType.None)]
     internal sealed class _IZalvinorServerRECEvents_EventProvider : _IZalvinorServerRECEvents_Event, _IZalvinorServerRECEvents, IDisposable
@@ -38,19 +37,19 @@ namespace VelvoTor
         public event _IZalvinorServerRECEvents_OnZalvinorLicenseChannelEventHandler OnZalvinorLicenseChannel;
         public event _IZalvinorServerRECEvents_OnZalvinorServerTickEventHandler OnZalvinorServerTick;
 
-        void _IZalvinorServerRECEvents.OnCallSessionAccessAudioPCM([In] int SessionId, [In] int AccessType, [In] long DataPCM, [In] int SizePCM, [In] int TypePCM) => OnCallSessionAccessAudioPCM?.Invoke(SessionId, AccessType, DataPCM, SizePCM, TypePCM);
-        void _IZalvinorServerRECEvents.OnCallSessionCancelled([In] int SessionId) => OnCallSessionCancelled?.Invoke(SessionId);
-        void _IZalvinorServerRECEvents.OnCallSessionClosed([In] int SessionId, [In] int ReasonCode) => OnCallSessionClosed?.Invoke(SessionId, ReasonCode);
-        void _IZalvinorServerRECEvents.OnCallSessionConnected([In] int SessionId) => OnCallSessionConnected?.Invoke(SessionId);
-        void _IZalvinorServerRECEvents.OnCallSessionCreated([In] int SessionId, [In] int ReasonCode) => OnCallSessionCreated?.Invoke(SessionId, ReasonCode);
-        void _IZalvinorServerRECEvents.OnCallSessionHangup([In] int SessionId) => OnCallSessionHangup?.Invoke(SessionId);
-        void _IZalvinorServerRECEvents.OnCallSessionLost([In] int SessionId) => OnCallSessionLost?.Invoke(SessionId);
-        void _IZalvinorServerRECEvents.OnCallSessionMediaDetectCompletedVAD([In] int SessionId, [In] long DataPCM, [In] int SizePCM, [In] int TypePCM) => OnCallSessionMediaDetectCompletedVAD?.Invoke(SessionId, DataPCM, SizePCM, TypePCM);
-        void _IZalvinorServerRECEvents.OnCallSessionMediaDetectExpiredVAD([In] int SessionId) => OnCallSessionMediaDetectExpiredVAD?.Invoke(SessionId);
-        void _IZalvinorServerRECEvents.OnCallSessionMediaDetectStartedVAD([In] int SessionId) => OnCallSessionMediaDetectStartedVAD?.Invoke(SessionId);
-        void _IZalvinorServerRECEvents.OnCallSessionRecordedWaveREC([In] int SessionId, [In] long DataREC, [In] int SizeREC, [In] int TypeREC) => OnCallSessionRecordedWaveREC?.Invoke(SessionId, DataREC, SizeREC, TypeREC);
-        void _IZalvinorServerRECEvents.OnCallSessionTimeout([In] int SessionId) => OnCallSessionTimeout?.Invoke(SessionId);
-        void _IZalvinorServerRECEvents.OnZalvinorLicenseChannel([In] int TotalChannels, [In] int UsedChannels) => OnZalvinorLicenseChannel?.Invoke(TotalChannels, UsedChannels);
-        void _IZalvinorServerRECEvents.OnZalvinorServerTick([In] int TickId) => OnZalvinorServerTick?.Invoke(TickId);
+        void _IZalvinorServerRECEvents.OnCallSessionAccessAudioPCM(int SessionId, int AccessType, long DataPCM, int SizePCM, int TypePCM) => OnCallSessionAccessAudioPCM?.Invoke(SessionId, AccessType, DataPCM, SizePCM, TypePCM);
+        void _IZalvinorServerRECEvents.OnCallSessionCancelled(int SessionId) => OnCallSessionCancelled?.Invoke(SessionId);
+        void _IZalvinorServerRECEvents.OnCallSessionClosed(int SessionId, int ReasonCode) => OnCallSessionClosed?.Invoke(SessionId, ReasonCode);
+        void _IZalvinorServerRECEvents.OnCallSessionConnected(int SessionId) => OnCallSessionConnected?.Invoke(SessionId);
+        void _IZalvinorServerRECEvents.OnCallSessionCreated(int SessionId, int ReasonCode) => OnCallSessionCreated?.Invoke(SessionId, ReasonCode);
+        void _IZalvinorServerRECEvents.OnCallSessionHangup(int SessionId) => OnCallSessionHangup?.Invoke(SessionId);
+        void _IZalvinorServerRECEvents.OnCallSessionLost(int SessionId) => OnCallSessionLost?.Invoke(SessionId);
+        void _IZalvinorServerRECEvents.OnCallSessionMediaDetectCompletedVAD(int SessionId, long DataPCM, int SizePCM, int TypePCM) => OnCallSessionMediaDetectCompletedVAD?.Invoke(SessionId, DataPCM, SizePCM, TypePCM);
+        void _IZalvinorServerRECEvents.OnCallSessionMediaDetectExpiredVAD(int SessionId) => OnCallSessionMediaDetectExpiredVAD?.Invoke(SessionId);
+        void _IZalvinorServerRECEvents.OnCallSessionMediaDetectStartedVAD(int SessionId) => OnCallSessionMediaDetectStartedVAD?.Invoke(SessionId);
+        void _IZalvinorServerRECEvents.OnCallSessionRecordedWaveREC(int SessionId, long DataREC, int SizeREC, int TypeREC) => OnCallSessionRecordedWaveREC?.Invoke(SessionId, DataREC, SizeREC, TypeREC);
+        void _IZalvinorServerRECEvents.OnCallSessionTimeout(int SessionId) => OnCallSessionTimeout?.Invoke(SessionId);
+        void _IZalvinorServerRECEvents.OnZalvinorLicenseChannel(int TotalChannels, int UsedChannels) => OnZalvinorLicenseChannel?.Invoke(TotalChannels, UsedChannels);
+        void _IZalvinorServerRECEvents.OnZalvinorServerTick(int TickId) => OnZalvinorServerTick?.Invoke(TickId);
     }
 }

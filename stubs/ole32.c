@@ -27,8 +27,9 @@ typedef struct sockaddr_in Addr;
 #define M(name, ...) static HRESULT name(Srv *s, __VA_ARGS__)
 #define B(name, ...) static HRESULT name(Srv *s, __VA_ARGS__, short *r)
 #define DO(x) return done(s, r, guard(s) && (x))
-#define SET(check, ...) int ok = guard(s) && ((check) || fail(s, 2)); if (ok) { __VA_ARGS__; } return done(s, r, ok)
-#define ON_CALL(check, ...) Call *c = 0; int ok = guard(s) && (c = call(s, id)) && (check); if (ok) { __VA_ARGS__; } return done(s, r, ok)
+#define IF(check, ...) int ok = guard(s) && (check); if (ok) { __VA_ARGS__; } return done(s, r, ok)
+#define SET(check, ...) IF((check) || fail(s, 2), __VA_ARGS__)
+#define ON_CALL(check, ...) Call *c = 0; IF((c = call(s, id)) && (check), __VA_ARGS__)
 #define GET_INT(v) Call *c; return donei(s, r, guard(s) && (c = call(s, id)) ? (v) : -1)
 #define GET_STR(v) Call *c; return dones(s, r, guard(s) && (c = call(s, id)) ? (v) : "")
 static const GUID IID_Unknown = {0, 0, 0, {0xC0, 0, 0, 0, 0, 0, 0, 0x46}};
@@ -266,11 +267,7 @@ B(Initialize, BSTR realm) {
 }
 static HRESULT UnInitialize(Srv *s) { if (guard(s)) uninit(s); return done(s, 0, 1); }
 static int open_net(Srv *s, int *fd, int type, const char *ip, int port) { return (*fd < 0 || fail(s, 5)) && (*fd = bind_to(s, type, ip, port)) >= 0; }
-B(OpenNetworkUDP, BSTR ip, int port) {
-    int ok = guard(s) && open_net(s, &s->udp, SOCK_DGRAM, u8(ip), port);
-    if (ok) { COPY(s->udpip, u8(ip)); s->udpport = port; }
-    return done(s, r, ok);
-}
+B(OpenNetworkUDP, BSTR ip, int port) { IF(open_net(s, &s->udp, SOCK_DGRAM, u8(ip), port), COPY(s->udpip, u8(ip)); s->udpport = port); }
 B(OpenNetworkTCP, BSTR ip, int port) { DO(open_net(s, &s->tcp, SOCK_STREAM, u8(ip), port)); }
 B(OpenNetworkTLS, BSTR ip, int port, BSTR pem) {
     return done(s, r, guard(s) && (strstr(u8(pem), "-----BEGIN CERTIFICATE-----") || fail(s, 2)) && open_net(s, &s->tls, SOCK_STREAM, u8(ip), port));
@@ -284,11 +281,9 @@ B(CryptoMediaSDP, short forced) { SET(1, s->crypto = 1; s->forced = !!forced); }
 #define ROUTE(name, k) B(name, BSTR assigned, BSTR router) { SET(*u8(assigned) && *u8(router), COPY(s->routes[k][0], u8(assigned)); COPY(s->routes[k][1], u8(router))); }
 ROUTE(AddNetworkRouteSIP, 0) ROUTE(AddNetworkRouteRTP, 1)
 B(AddUser, BSTR name, BSTR password, BSTR codecs) {
-    char *n = u8(name); int ok = guard(s) && (*n || fail(s, 2)) && (user(s, n) < 0 || fail(s, 5)) && (s->nusers < N || full(s));
-    if (ok) COPY(s->users[s->nusers++], n);
-    return done(s, r, ok);
+    char *n = u8(name); IF((*n || fail(s, 2)) && (user(s, n) < 0 || fail(s, 5)) && (s->nusers < N || full(s)), COPY(s->users[s->nusers++], n));
 }
-M(RemoveUser, BSTR name) { int i = -1, ok = guard(s) && ((i = user(s, u8(name))) >= 0 || fail(s, 4)); if (ok) memcpy(s->users[i], s->users[--s->nusers], 64); return done(s, 0, ok); }
+M(RemoveUser, BSTR name) { int i = -1; short *r = 0; IF((i = user(s, u8(name))) >= 0 || fail(s, 4), memcpy(s->users[i], s->users[--s->nusers], 64)); }
 static int answer(Srv *s, Call *c, int timeout) {
     const char *ip = *s->rtpip ? s->rtpip : s->udpip, *rip = route(s, 1, ip); char sdp[512]; int port = s->rtpnext;
     if (c->state != 1) return fail(s, 5);
@@ -323,11 +318,9 @@ M(RecordWaveStopToCallSession, int id) { short *r = 0; ON_CALL(stop_wave(s, c));
 B(RecordWavePauseToCallSession, int id, short on) { ON_CALL(c->wav || fail(s, 4), c->paused = !!on); }
 static Tick *tick(Srv *s, int id, int running) { EACH(k, s->ticks) if (running ? k->ms && k->id == id : !k->ms) return k; return 0; }
 B(ZalvinorServerStartTick, int id, int ms) {
-    Tick *k = 0; int ok = guard(s) && (ms > 0 || fail(s, 2)) && (!tick(s, id, 1) || fail(s, 5)) && ((k = tick(s, 0, 0)) || full(s));
-    if (ok) *k = (Tick) {id, ms, now() + ms};
-    return done(s, r, ok);
+    Tick *k = 0; IF((ms > 0 || fail(s, 2)) && (!tick(s, id, 1) || fail(s, 5)) && ((k = tick(s, 0, 0)) || full(s)), *k = (Tick) {id, ms, now() + ms});
 }
-B(ZalvinorServerStopTick, int id) { Tick *k = 0; int ok = guard(s) && ((k = tick(s, id, 1)) || fail(s, 4)); if (ok) k->ms = 0; return done(s, r, ok); }
+B(ZalvinorServerStopTick, int id) { Tick *k = 0; IF((k = tick(s, id, 1)) || fail(s, 4), k->ms = 0); }
 B(SetUserAgentName, BSTR name) { SET(1, COPY(s->ua, u8(name))); }
 M(GetUserAgentName, BSTR *r) { return dones(s, r, guard(s) ? s->ua : ""); }
 B(SetSessionNameSDP, BSTR name) { SET(1, COPY(s->sdpname, u8(name))); }
@@ -340,20 +333,12 @@ static Hdr *header(Srv *s, int req, const char *name) {
 }
 B(AddCustomHeader, int req, BSTR name, BSTR value) {
     char *n = u8(name); Hdr *h = 0;
-    int ok = guard(s) && (*n || fail(s, 2)) && ((h = header(s, req, n)) || (h = header(s, 0, "")) || full(s));
-    if (ok) { h->req = req; COPY(h->name, n); COPY(h->value, u8(value)); }
-    return done(s, r, ok);
+    IF((*n || fail(s, 2)) && ((h = header(s, req, n)) || (h = header(s, 0, "")) || full(s)), h->req = req; COPY(h->name, n); COPY(h->value, u8(value)));
 }
 B(RemoveCustomHeader, int req, BSTR name) {
-    char *n = u8(name); Hdr *h = 0; int ok = guard(s) && ((*n && (h = header(s, req, n))) || fail(s, 4));
-    if (ok) *h = (Hdr) {0};
-    return done(s, r, ok);
+    char *n = u8(name); Hdr *h = 0; IF((*n && (h = header(s, req, n))) || fail(s, 4), *h = (Hdr) {0});
 }
-B(RemoveCustomHeaderAll, int req) {
-    int ok = guard(s);
-    EACH(h, s->hdrs) if (ok && *h->name && h->req == req) *h = (Hdr) {0};
-    return done(s, r, ok);
-}
+B(RemoveCustomHeaderAll, int req) { IF(1, EACH(h, s->hdrs) if (*h->name && h->req == req) *h = (Hdr) {0}); }
 M(GetCallSessionTxCodec, int id, int *r) { GET_INT(c->pt); }
 M(GetCallSessionRxCodec, int id, int *r) { GET_INT(c->rxpt); }
 M(GetUserAgentNameCall, int id, BSTR *r) { GET_STR(c->ua); }
@@ -404,8 +389,7 @@ static HRESULT Unadvise(Sub *o, unsigned cookie) {
     Srv *s = o->s; LOCK;
     for (int i = 0; i < s->nsinks; i++)
         if (s->sinks[i].cookie == cookie) {
-            Unk *k = s->sinks[i].sink;
-            memmove(s->sinks + i, s->sinks + i + 1, (--s->nsinks - i) * sizeof *s->sinks);
+            Unk *k = s->sinks[i].sink; s->sinks[i] = s->sinks[--s->nsinks];
             pthread_mutex_unlock(&s->mu); ((unsigned (*)(Unk *)) k->vt[2])(k); return 0;
         }
     pthread_mutex_unlock(&s->mu); return 0x80040200;
