@@ -47,6 +47,8 @@ typedef struct { /* state: 0 free, 1 ringing, 2 answered, 3 connected */
     long deadline, heard; char callid[128], user[64], ua[128], *invite; Addr from; FILE *wav;
     struct { int on, level, silence, analysis, expiry, type, voiced, quiet, heard, n; short *pcm; } vad;
 } Call;
+typedef struct { int id; char *req; Addr from; } Reg;
+typedef struct { char name[64], from[300], uri[136], user[64], addr[128]; int port, cseq; } Line;
 typedef struct { int req; char name[64], value[256]; } Hdr;
 typedef struct { int id, ms; long next; } Tick;
 typedef struct { unsigned cookie; Unk *sink; } Sink;
@@ -54,11 +56,11 @@ typedef struct Srv Srv;
 typedef struct { void **vt; Srv *s; } Sub;
 struct Srv {
     void **vt; Sub container, point; pthread_mutex_t mu; pthread_t thr;
-    int init, err, udp, tcp, tls, udpport, rtpstart, rtpend, rtpnext, crypto, forced, cache, lost, login, logout,
-        lastcall, nsinks, cookies, nusers;
-    char errtext[256], key[256], ua[128], sdpname[128], udpip[64], rtpip[64];
+    int init, err, udp, tcp, tls, udpport, rtpstart, rtpend, rtpnext, crypto, forced, expiry, cache, lost, login, logout,
+        flood, bfcount, bfsecs, lastcall, lastreg, nsinks, cookies, nusers;
+    char errtext[256], key[256], realm[128], ua[128], sdpname[128], scan[128], udpip[64], rtpip[64];
     char users[N][64], routes[2][2][64];
-    Call calls[N]; Hdr hdrs[32]; Tick ticks[16]; Sink sinks[N];
+    Call calls[N]; Reg regs[N]; Line lines[16]; Hdr hdrs[32]; Tick ticks[16]; Sink sinks[N];
 };
 
 static long now(void) { struct timespec t; clock_gettime(CLOCK_MONOTONIC, &t); return t.tv_sec * 1000L + t.tv_nsec / 1000000; }
@@ -133,6 +135,13 @@ static int respond(Srv *s, const char *req, Addr *to, int code, const char *reas
     if (strncmp(extra, "Contact:", 8)) n += snprintf(o + n, sizeof o - n, "Contact: <sip:%s:%d>\r\n", route(s, 0, s->udpip), s->udpport);
     return finish(s, o, n, 0, extra, body, to);
 }
+/* The requests the server sends: REGISTER with the custom headers of request type 1, BYE with those of 2. */
+static int request(Srv *s, const char *method, const char *uri, const char *from, const char *to, const char *callid, int cseq, const char *extra, Addr *dst) {
+    char o[8192]; int n = snprintf(o, sizeof o, "%s %s SIP/2.0\r\nVia: SIP/2.0/UDP %s:%d;branch=z9hG4bK%lx\r\nMax-Forwards: 70\r\n"
+        "From: %s;tag=%x\r\nTo: %s\r\nCall-ID: %s\r\nCSeq: %d %s\r\n", method, uri, route(s, 0, s->udpip), s->udpport, random(),
+        from, hash(callid), to, callid, cseq, method);
+    return finish(s, o, n, *method == 'R' ? 1 : 2, extra, "", dst);
+}
 
 /* Calls */
 static Call *call(Srv *s, int id) {
@@ -155,13 +164,11 @@ static int end(Srv *s, Call *c, int code) {
     raise(s, EV_CLOSED, c->id, code, 0, 0); licence(s); return 1;
 }
 static int close_call(Srv *s, Call *c) {
-    char f[256], t[256], o[8192]; int n;
+    char f[256], t[256], uri[128];
     if (c->state < 2) return respond(s, c->invite, &c->from, 603, "Decline", "", "") && end(s, c, 0);
     hdr(c->invite, "From", f, sizeof f); hdr(c->invite, "To", t, sizeof t);
-    n = snprintf(o, sizeof o, "BYE sip:%s@%s:%d SIP/2.0\r\nVia: SIP/2.0/UDP %s:%d;branch=z9hG4bK%lx\r\nMax-Forwards: 70\r\nFrom: %s;tag=%x\r\n"
-        "To: %s\r\nCall-ID: %s\r\nCSeq: 1 BYE\r\n", c->user, inet_ntoa(c->from.sin_addr), ntohs(c->from.sin_port), route(s, 0, s->udpip), s->udpport,
-        random(), t, hash(c->callid), f, c->callid);
-    return finish(s, o, n, 2, "", "", &c->from) && end(s, c, 0);
+    snprintf(uri, sizeof uri, "sip:%s@%s:%d", c->user, inet_ntoa(c->from.sin_addr), ntohs(c->from.sin_port));
+    return request(s, "BYE", uri, t, f, c->callid, 1, "", &c->from) && end(s, c, 0);
 }
 static void invite(Srv *s, const char *m, Addr *a, const char *cid) {
     const char *sdp = strstr(m, "\r\n\r\n"), *ml = sdp ? strstr(sdp, "m=audio ") : 0;
@@ -184,7 +191,9 @@ static void sip(Srv *s, const char *m, Addr *a) {
     if (!strncmp(m, "SIP/2.0", 7)) return;
     sscanf(m, "%15s", method); hdr(m, "Call-ID", cid, sizeof cid);
     EACH(k, s->calls) if (k->state && !strcmp(k->callid, cid)) c = k;
-    if (!strcmp(method, "INVITE") && !c) invite(s, m, a, cid);
+    if (!strcmp(method, "REGISTER")) {
+        EACH(g, s->regs) if (!g->id) { *g = (Reg) {++s->lastreg, strdup(m), *a}; break; }
+    } else if (!strcmp(method, "INVITE") && !c) invite(s, m, a, cid);
     else if (!c) return;
     else if (!strcmp(method, "ACK") && c->state == 2) { c->state = 3; c->heard = now(); raise(s, EV_CONNECTED, c->id, 0, 0, 0); }
     else if (!strcmp(method, "BYE")) { respond(s, m, a, 200, "OK", "", ""); raise(s, EV_HANGUP, c->id, 0, 0, 0); end(s, c, 200); }
@@ -245,13 +254,14 @@ static void close_net(int *fd) { if (*fd >= 0) close(*fd); *fd = -1; }
 static void uninit(Srv *s) {
     pthread_t t = s->thr;
     EACH(c, s->calls) if (c->state) close_call(s, c);
+    EACH(g, s->regs) if (g->id) { free(g->req); g->id = 0; }
     memset(s->ticks, 0, sizeof s->ticks); close_net(&s->udp); close_net(&s->tcp); close_net(&s->tls); s->init = 0;
     pthread_mutex_unlock(&s->mu);
     if (pthread_equal(t, pthread_self())) pthread_detach(t); else pthread_join(t, 0);
     LOCK;
 }
 
-/* IZalvinorServerREC, slots 7 on, in DispId order; registrations, lines and attack detection answer E_NOTIMPL */
+/* IZalvinorServerREC, slots 7 on, in DispId order */
 M(GetVersionFile, BSTR *r) { *r = bstr("1.0.0.0"); return 0; }
 M(GetVersionSDK, BSTR *r) { *r = bstr("ole32 stand-in 1.0"); return 0; }
 M(GetZalvinorErrorCode, int *r) { LOCK; return donei(s, r, s->err); }
@@ -260,7 +270,7 @@ M(SetLicenseKey, BSTR key) { LOCK; COPY(s->key, u8(key)); return done(s, 0, 1); 
 B(Initialize, BSTR realm) {
     int ok; LOCK;
     if ((ok = (*u8(realm) || fail(s, 2)) && (!s->init || fail(s, 5)))) {
-        s->init = 1;
+        s->init = 1; COPY(s->realm, u8(realm));
         pthread_create(&s->thr, 0, worker, s); licence(s);
     }
     return done(s, r, ok);
@@ -284,6 +294,40 @@ B(AddUser, BSTR name, BSTR password, BSTR codecs) {
     char *n = u8(name); IF((*n || fail(s, 2)) && (user(s, n) < 0 || fail(s, 5)) && (s->nusers < N || full(s)), COPY(s->users[s->nusers++], n));
 }
 M(RemoveUser, BSTR name) { int i = -1; short *r = 0; IF((i = user(s, u8(name))) >= 0 || fail(s, 4), memcpy(s->users[i], s->users[--s->nusers], 64)); }
+/* A pending registration, answered once. */
+static int settle(Srv *s, int id, int code, const char *reason, const char *extra) {
+    char e[32], x[64]; Reg *g = 0;
+    EACH(k, s->regs) if (id && k->id == id) g = k;
+    if (!g) return fail(s, 4);
+    if (code == 200 && (s->expiry ? snprintf(e, sizeof e, "%d", s->expiry) : hdr(g->req, "Expires", e, sizeof e))) { snprintf(x, sizeof x, "Expires: %s\r\n", e); extra = x; }
+    respond(s, g->req, &g->from, code, reason, extra, ""); free(g->req); g->id = 0; return 1;
+}
+B(AcceptRegister, int id) { DO(settle(s, id, 200, "OK", "")); }
+B(AttachRegister, int id, BSTR name) { DO((user(s, u8(name)) >= 0 || fail(s, 4)) && settle(s, id, 200, "OK", "")); }
+B(RejectRegister, int id, int code, BSTR reason) { DO(((code >= 300 && code <= 699) || fail(s, 2)) && settle(s, id, code, u8(reason), "")); }
+B(AuthRegister, int id) {
+    char x[256]; DO(snprintf(x, sizeof x, "WWW-Authenticate: Digest realm=\"%s\", nonce=\"%08lx%08lx\"\r\n", s->realm, random(), random()) && settle(s, id, 401, "Unauthorized", x));
+}
+B(RegisterUserExpiry, int expiry) { SET(expiry > 0, s->expiry = expiry); }
+static Line *line(Srv *s, const char *name) { EACH(l, s->lines) if (!strcmp(l->name, name)) return l; return 0; }
+B(AddLine, BSTR name, int type, BSTR display, BSTR usr, BSTR authuser, BSTR authpwd, BSTR realm, BSTR addr, int port, BSTR codecs) {
+    char *n = u8(name), *a = u8(addr); Line *l = 0;
+    IF(((*n && *a && port > 0 && port < 65536) || fail(s, 2)) && (!line(s, n) || fail(s, 5)) && ((l = line(s, "")) || full(s)),
+       *l = (Line) {.port = port}; COPY(l->name, n); COPY(l->user, u8(usr)); COPY(l->addr, a); snprintf(l->uri, sizeof l->uri, "sip:%s", u8(realm));
+       snprintf(l->from, sizeof l->from, "\"%s\" <sip:%s@%s>", u8(display), l->user, l->uri + 4));
+}
+M(RemoveLine, BSTR name) { char *n = u8(name); Line *l = 0; short *r = 0; IF((*n && (l = line(s, n))) || fail(s, 4), *l->name = 0); }
+static int register_line(Srv *s, BSTR name, int expire) {
+    char *n = u8(name), extra[256], cid[128]; Line *l = *n ? line(s, n) : 0; Addr a;
+    if (!l) return fail(s, 4);
+    if (s->udp < 0) return fail(s, 1);
+    if (!resolve(l->addr, l->port, &a)) return fail(s, 3);
+    snprintf(extra, sizeof extra, "Contact: <sip:%s@%s:%d>\r\nExpires: %d\r\n", l->user, route(s, 0, s->udpip), s->udpport, expire);
+    snprintf(cid, sizeof cid, "%x@%s", hash(l->name), s->udpip);
+    return request(s, "REGISTER", l->uri, l->from, l->from, cid, ++l->cseq, extra, &a);
+}
+B(RegisterLine, BSTR name, int expire) { DO(register_line(s, name, expire)); }
+B(UnRegisterLine, BSTR name) { DO(register_line(s, name, 0)); }
 static int answer(Srv *s, Call *c, int timeout) {
     const char *ip = *s->rtpip ? s->rtpip : s->udpip, *rip = route(s, 1, ip); char sdp[512]; int port = s->rtpnext;
     if (c->state != 1) return fail(s, 5);
@@ -351,6 +395,10 @@ B(AccessAudioPCM, int id, BSTR pipe, int type) {
     ON_CALL(!*p || (fd = open(p, O_WRONLY | O_CREAT | O_APPEND | O_NONBLOCK, 0644)) >= 0 || fail(s, 3),
             if (c->pfd >= 0) close(c->pfd); c->pfd = fd; c->access = 1; c->atype = type);
 }
+/* Attack detection: the settings are kept only; no request is dropped. */
+B(AttackDetectScanSIP, BSTR domain) { SET(*u8(domain), COPY(s->scan, u8(domain))); }
+B(AttackDetectFloodSIP, int limit) { SET(limit > 0, s->flood = limit); }
+B(AttackDetectBruteForceSIP, int count, int secs) { SET(count > 0 && secs > 0, s->bfcount = count; s->bfsecs = secs); }
 B(DetectStartVAD, int id, int level, int silence, int count, int analysis, int expiry, int process, int type) {
     ON_CALL(1, free(c->vad.pcm); c->vad = (typeof(c->vad)) {1, level, silence, analysis, expiry, type};
             c->vad.pcm = malloc(2 * (analysis > 0 ? analysis : 0) + 2); raise(s, EV_VAD_STARTED, id, 0, 0, 0));
@@ -399,13 +447,13 @@ static void *server_vt[] = {QueryInterface, Ref, Ref, NotImpl, NotImpl, NotImpl,
     GetVersionFile, GetVersionSDK, GetZalvinorErrorCode, GetZalvinorErrorText, SetLicenseKey, Initialize, UnInitialize,
     OpenNetworkUDP, OpenNetworkTCP, OpenNetworkTLS, CloseNetworkUDP, CloseNetworkTCP, CloseNetworkTLS, SetNetworkMediaRTP,
     SetListenPortRangeRTP, CryptoMediaNONE, CryptoMediaSDP, AddNetworkRouteSIP, AddNetworkRouteRTP, AddUser, RemoveUser,
-    NotImpl, NotImpl, NotImpl, NotImpl, NotImpl, NotImpl, NotImpl, NotImpl,
-    NotImpl, AcceptCallSession, RejectCallSession, CallSessionSendStatusResponse, CallSessionMuteVoice, CloseCallSession,
+    AcceptRegister, AttachRegister, RejectRegister, AuthRegister, RegisterUserExpiry, AddLine, RemoveLine, RegisterLine,
+    UnRegisterLine, AcceptCallSession, RejectCallSession, CallSessionSendStatusResponse, CallSessionMuteVoice, CloseCallSession,
     RecordWaveSetCacheSize, RecordWaveStartToCallSession, RecordWaveStopToCallSession, RecordWavePauseToCallSession,
     ZalvinorServerStartTick, ZalvinorServerStopTick, SetUserAgentName, GetUserAgentName, SetSessionNameSDP, GetSessionNameSDP,
     AudioSessionLost, DiagnosticLogSIP, AddCustomHeader, RemoveCustomHeader, RemoveCustomHeaderAll, GetCallSessionTxCodec,
     GetCallSessionRxCodec, GetUserAgentNameCall, GetCallSessionHeaderCallId, GetCallSessionPeerType, GetCallSessionPeerName,
-    GetCallCount, AccessAudioPCM, NotImpl, NotImpl, NotImpl, DetectStartVAD, DetectStopVAD};
+    GetCallCount, AccessAudioPCM, AttackDetectScanSIP, AttackDetectFloodSIP, AttackDetectBruteForceSIP, DetectStartVAD, DetectStopVAD};
 static void *container_vt[] = {SubQueryInterface, Ref, Ref, NotImpl, FindConnectionPoint};
 static void *point_vt[] = {PointQueryInterface, Ref, Ref, NotImpl, NotImpl, Advise, Unadvise, NotImpl};
 

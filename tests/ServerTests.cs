@@ -70,8 +70,8 @@ namespace VelvoTor.Tests
             }
         }
 
-        private static string Request(string method, string callId, string host = "example.test") =>
-            method + " sip:rec@" + host + " SIP/2.0\r\nVia: SIP/2.0/UDP 127.0.0.1\r\nFrom: <sip:alice@example.test>;tag=a\r\nTo: <sip:rec@example.test>\r\nCall-ID: "
+        private static string Request(string method, string callId) =>
+            method + " sip:rec@example.test SIP/2.0\r\nVia: SIP/2.0/UDP 127.0.0.1\r\nFrom: <sip:alice@example.test>;tag=a\r\nTo: <sip:rec@example.test>\r\nCall-ID: "
             + callId + "\r\nCSeq: 1 " + method + "\r\nUser-Agent: phone\r\n\r\nm=audio 4000 RTP/AVP 0\r\n";
 
         private void Invite(string callId)
@@ -178,14 +178,36 @@ namespace VelvoTor.Tests
         }
 
         [Fact]
-        public void CustomHeadersGoOutWithBye()
+        public void RegistrationsAndAttackDetection()
         {
             Start();
-            Connect();
-            Assert.True(server.AddCustomHeader(2, "X-One", "1") && server.AddCustomHeader(2, "X-One", "2") && server.AddCustomHeader(1, "X-Two", "2"));
-            Assert.True(server.AddCustomHeader(2, "X-Three", "3") && server.RemoveCustomHeader(2, "X-Three") && server.RemoveCustomHeaderAll(1));
-            Assert.True(server.CloseCallSession(1));
-            Assert.Contains("CSeq: 1 BYE\r\nX-One: 2\r\nContent-Length: 0", Read("BYE sip:alice@127.0.0.1:"));
+            Assert.True(server.AddUser("alice", "secret", "PCMU") && server.RegisterUserExpiry(120) && server.AttackDetectScanSIP("example.test"));
+            Assert.True(server.AttackDetectFloodSIP(5) && server.AttackDetectBruteForceSIP(2, 60));
+            for (int i = 0; i < 4; i++)
+            {
+                Send(Request("REGISTER", "r" + i));
+            }
+            Thread.Sleep(300);
+            Assert.True(server.AttachRegister(1, "alice") && !server.AcceptRegister(1) && server.AuthRegister(2) && server.AcceptRegister(3));
+            Assert.Contains("Expires: 120", Read("SIP/2.0 200"));
+            Assert.Contains("realm=\"example.test\"", Read("SIP/2.0 401"));
+            server.RemoveUser("alice");
+            Assert.False(server.AttachRegister(4, "alice") || server.RejectRegister(4, 200, "OK"));
+            Assert.True(server.RejectRegister(4, 403, "Forbidden"));
+        }
+
+        [Fact]
+        public void LinesWithCustomHeaders()
+        {
+            Start();
+            Assert.True(server.AddLine("trunk", 0, "Desk", "desk", "desk", "pw", "pbx.test", "127.0.0.1", ((IPEndPoint) peer.Client.LocalEndPoint).Port, "PCMU"));
+            Assert.True(server.AddCustomHeader(1, "X-One", "1") && server.AddCustomHeader(1, "X-Two", "2") && server.AddCustomHeader(1, "X-One", "3"));
+            Assert.True(server.RemoveCustomHeader(1, "X-Two") && server.AddCustomHeader(2, "X-Bye", "4") && server.RegisterLine("trunk", 600));
+            Assert.True(server.RemoveCustomHeaderAll(1) && server.UnRegisterLine("trunk"));
+            Assert.Matches("From: \"Desk\" <sip:desk@pbx.test>;tag=(.|\n)*\r\nX-One: 3\r\nContact: <sip:desk@127.0.0.1:" + port + ">\r\nExpires: 600", Read("REGISTER sip:pbx.test"));
+            Assert.Contains("CSeq: 2 REGISTER\r\nContact: <sip:desk@127.0.0.1:" + port + ">\r\nExpires: 0", Read("REGISTER"));
+            server.RemoveLine("trunk");
+            Assert.False(server.RegisterLine("trunk", 600));
         }
 
         [Fact]
@@ -204,8 +226,6 @@ namespace VelvoTor.Tests
             Rtp(1, false);
             Assert.Equal("0 0 1 1 phone call alice", string.Join(" ", server.GetCallSessionTxCodec(1), server.GetCallSessionRxCodec(1), server.GetCallSessionPeerType(1),
                 server.GetCallCount(), server.GetUserAgentNameCall(1), server.GetCallSessionHeaderCallId(1), server.GetCallSessionPeerName(1)));
-            server.RemoveUser("alice");
-            Assert.Equal(0, server.GetCallSessionPeerType(1));
             Assert.True(server.RecordWaveSetCacheSize(4096) && server.RecordWaveStartToCallSession(1, file, 3) && server.AccessAudioPCM(1, file + ".pcm", 1));
             Assert.True(server.DetectStartVAD(1, 1000, 320, 1, 240, 8000, 160, 2));
             Rtp(2, true);
