@@ -280,7 +280,7 @@ static int open_net(Srv *s, int *fd, int type, const char *ip, int port) { retur
 B(OpenNetworkUDP, BSTR ip, int port) { IF(open_net(s, &s->udp, SOCK_DGRAM, u8(ip), port), COPY(s->udpip, u8(ip)); s->udpport = port); }
 B(OpenNetworkTCP, BSTR ip, int port) { DO(open_net(s, &s->tcp, SOCK_STREAM, u8(ip), port)); }
 B(OpenNetworkTLS, BSTR ip, int port, BSTR pem) {
-    return done(s, r, guard(s) && (strstr(u8(pem), "-----BEGIN CERTIFICATE-----") || fail(s, 2)) && open_net(s, &s->tls, SOCK_STREAM, u8(ip), port));
+    DO((strstr(u8(pem), "-----BEGIN CERTIFICATE-----") || fail(s, 2)) && open_net(s, &s->tls, SOCK_STREAM, u8(ip), port));
 }
 #define CLOSE(name, fd) static HRESULT name(Srv *s) { if (guard(s)) close_net(&s->fd); return done(s, 0, 1); }
 CLOSE(CloseNetworkUDP, udp) CLOSE(CloseNetworkTCP, tcp) CLOSE(CloseNetworkTLS, tls)
