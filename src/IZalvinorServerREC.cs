@@ -10,7 +10,7 @@ namespace VelvoTor
     /// Reordering members or renumbering a DispId breaks late-bound callers even though the C#
     /// still compiles.
     /// </summary>
-    [ComImport, Guid("50E5EAE5-129A-4B98-8A0D-AEAE84D55C06"), TypeLibType((short) 0x10c0)]
+    [ComImport, Guid("50E5EAE5-129A-4B98-8A0D-AEAE84D55C06"), TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDual)]
     public interface IZalvinorServerREC
     {
         [MethodImpl(MethodImplOptions.InternalCall)]

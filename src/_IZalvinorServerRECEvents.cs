@@ -5,7 +5,7 @@ namespace VelvoTor
     /// <summary>
     /// The server's source interface: one method an event, raised on every advised sink by DispId.
     /// </summary>
-    [ComImport, Guid("D5ABA093-E120-48AA-9C20-D75EFF686EA0"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeLibType((short) 0x1000)]
+    [ComImport, Guid("D5ABA093-E120-48AA-9C20-D75EFF686EA0"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeLibType(TypeLibTypeFlags.FDispatchable)]
     public interface _IZalvinorServerRECEvents
     {
         [DispId(1)]

@@ -5,7 +5,7 @@ namespace VelvoTor
     /// <summary>
     /// The server's events; the runtime adds handlers through the provider that the attribute names.
     /// </summary>
-    [ComEventInterface(typeof(_IZalvinorServerRECEvents), typeof(_IZalvinorServerRECEvents_EventProvider)), ComVisible(false), TypeLibType((short) 0x10)]
+    [ComEventInterface(typeof(_IZalvinorServerRECEvents), typeof(_IZalvinorServerRECEvents_EventProvider)), ComVisible(false), TypeLibType(TypeLibTypeFlags.FHidden)]
     public interface _IZalvinorServerRECEvents_Event
     {
         event _IZalvinorServerRECEvents_OnCallSessionAccessAudioPCMEventHandler OnCallSessionAccessAudioPCM;
